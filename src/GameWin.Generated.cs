@@ -110,7 +110,7 @@ public class GameWin : WindowBase
         PlayerState.instance.multiplyNumChanged+=ChangeMultiplyLabel;
         
         //show mission if is mission mode
-        if(GlobalData.startGameMode!=GameMode.Running)
+        if(GlobalData.startGameMode!=GameMode.EndlessMode)
         {
             var idx = GlobalData.SelectedLevelIndex;
             PlayerData pd = PlayerDataManager.instance.playerData;

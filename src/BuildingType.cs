@@ -1,0 +1,9 @@
+public enum BuildingType
+{
+    CityBuilding,
+    City,
+    CityOnSlope,
+    Bridge,
+    HighBuilding,
+    Cloud,
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DailyMissionView : WindowView
+{
+    public UISprite patchIcon;
+    public UILabel progressTxt;
+    public GameObject getBt;
+    public GameObject closeBt;
+}

@@ -1,0 +1,5 @@
+public enum DialogType
+{
+    NoGem,
+    ShowRate,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Elevator : MonoBehaviour
+{
+    public Transform playerPos;
+}

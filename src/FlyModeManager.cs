@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FlyModeManager : MonoBehaviour
+{
+    public static FlyModeManager instance;
+    public float ItemHeight = 20;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class InfoWinView : WindowView
+{
+    public GameObject okBt;
+    public GameObject closeBt;
+}

@@ -1,0 +1,11 @@
+public enum MsgType
+{
+    Null,
+    Left,
+    Right,
+    Up,
+    Down,
+    Click,
+    HitOb,
+    HitObRoll,
+}

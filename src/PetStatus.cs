@@ -1,0 +1,4 @@
+public enum PetStatus
+{
+    Follow,
+}

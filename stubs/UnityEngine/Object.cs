@@ -1,0 +1,416 @@
+// Stand-in for the Unity engine (UnityEngine): Object, Component, Behaviour, MonoBehaviour, GameObject and Transform.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine;
+
+public class Object
+{
+    internal int id = ++Engine.nextId;
+    internal bool destroyed;
+    string m_name = "";
+
+    public virtual string name { get => m_name; set => m_name = value; }
+    public int GetInstanceID() => id;
+    internal virtual bool Alive => !destroyed;
+
+    public static bool operator ==(Object a, Object b)
+    {
+        bool an = (object)a == null, bn = (object)b == null;
+        if (an && bn) return true;
+        if (an) return !b.Alive;
+        if (bn) return !a.Alive;
+        return ReferenceEquals(a, b);
+    }
+    public static bool operator !=(Object a, Object b) => !(a == b);
+    public static implicit operator bool(Object o) => (object)o != null && o.Alive;
+    public override bool Equals(object other) => (other == null || other is Object) && this == (other as Object);
+    public override int GetHashCode() => id;
+    public override string ToString() => this ? name + " (" + GetType().FullName + ")" : "null";
+
+    public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
+    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
+    public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
+    public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
+    public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
+    public static void DontDestroyOnLoad(Object target)
+    {
+        GameObject g = target as GameObject ?? (target as Component)?.gameObject;
+        if ((object)g != null) g.keep = true;
+    }
+    public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+    public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
+    public static Object FindObjectOfType(Type t)
+    {
+        Object[] all = Engine.Find(t, true);
+        return all.Length > 0 ? all[0] : null;
+    }
+    public static Object[] FindObjectsOfType(Type t) => Engine.Find(t, false);
+}
+
+public class Component : Object
+{
+    internal GameObject go;
+    internal bool awoken;
+
+    public GameObject gameObject => go;
+    public Transform transform => go?.tr;
+    internal override bool Alive => !destroyed && (object)go != null;
+    public override string name { get => (object)go != null ? go.name : base.name; set { if ((object)go != null) go.name = value; } }
+    public string tag { get => go.tag; set => go.tag = value; }
+    public bool CompareTag(string t) => go.tag == t;
+    public Camera camera => GetComponent<Camera>();
+    public Animation animation => GetComponent<Animation>();
+    public Renderer renderer => GetComponent<Renderer>();
+    public Collider collider => GetComponent<Collider>();
+    public AudioSource audio => GetComponent<AudioSource>();
+    public T GetComponent<T>() where T : Component => go.GetComponent<T>();
+    public Component GetComponent(Type t) => go.GetComponent(t);
+    public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => go.GetComponentsInChildren<T>(includeInactive);
+    public T[] GetComponents<T>() where T : Component => go.GetComponents<T>();
+    public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
+    public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
+    public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
+    public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, null, options);
+
+    // Copies this component's own state from the original during Instantiate.
+    internal virtual void CopyFrom(Component src, Dictionary<object, object> map) => Engine.CopyFields(src, this, map);
+}
+
+public class Behaviour : Component
+{
+    internal bool m_enabled = true, enabledSent;
+    public bool enabled
+    {
+        get => m_enabled;
+        set
+        {
+            if (m_enabled == value) return;
+            m_enabled = value;
+            Engine.SyncComp(this);
+        }
+    }
+    public bool isActiveAndEnabled => enabledSent;
+    internal override void CopyFrom(Component src, Dictionary<object, object> map)
+    {
+        m_enabled = ((Behaviour)src).m_enabled;
+        base.CopyFrom(src, map);
+    }
+}
+
+public class MonoBehaviour : Behaviour
+{
+    internal bool started;
+    internal List<Coroutine> routines = new();
+
+    public static void print(object message) => Debug.Log(message);
+    public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine, null);
+    public Coroutine StartCoroutine(string methodName, object value = null)
+    {
+        MethodInfo m = null;
+        for (Type t = GetType(); t != null && m == null; t = t.BaseType)
+        {
+            foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (mi.Name == methodName && typeof(IEnumerator).IsAssignableFrom(mi.ReturnType) && mi.GetParameters().Length == (value == null ? 0 : 1)) m = mi;
+            }
+        }
+        if (m == null)
+        {
+            Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+            return null;
+        }
+        return Engine.StartCo(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
+    }
+    public void StopCoroutine(string methodName)
+    {
+        foreach (Coroutine c in routines.ToArray())
+        {
+            if (c.methodName == methodName) c.Stop();
+        }
+    }
+    public void StopCoroutine(IEnumerator routine)
+    {
+        foreach (Coroutine c in routines.ToArray())
+        {
+            if (c.routine == routine) c.Stop();
+        }
+    }
+    public void StopCoroutine(Coroutine routine) => routine?.Stop();
+    public void StopAllCoroutines()
+    {
+        foreach (Coroutine c in routines.ToArray()) c.Stop();
+    }
+    public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
+    public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+    public void CancelInvoke() => Engine.CancelInvoke(this, null);
+    public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
+    public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+    public bool IsInvoking() => Engine.IsInvoking(this, null);
+}
+
+public sealed class GameObject : Object
+{
+    internal List<Component> components = new();
+    internal Transform tr;
+    internal bool m_active = true, asset, keep;
+
+    public GameObject() : this("New Game Object") { }
+    public GameObject(string name)
+    {
+        this.name = name;
+        tr = new Transform();
+        tr.go = this;
+        components.Add(tr);
+        Engine.AddObject(this);
+    }
+    public GameObject(string name, params Type[] components) : this(name)
+    {
+        foreach (Type t in components) AddComponent(t);
+    }
+
+    internal bool IsLive => !destroyed && !asset;
+    public string tag { get; set; } = "Untagged";
+    public int layer { get; set; }
+    public Transform transform => tr;
+    public GameObject gameObject => this;
+    public bool activeSelf => m_active;
+    public bool activeInHierarchy => m_active && ((object)tr.par == null || tr.par.go.activeInHierarchy);
+    public bool active { get => m_active; set => SetActive(value); }
+    public bool CompareTag(string t) => tag == t;
+    public void SetActive(bool value)
+    {
+        if (m_active == value) return;
+        m_active = value;
+        Engine.SyncTree(this);
+    }
+    public void SetActiveRecursively(bool state)
+    {
+        SetFlags(this, state);
+        Engine.SyncTree(this);
+    }
+    static void SetFlags(GameObject g, bool state)
+    {
+        g.m_active = state;
+        foreach (Transform c in g.tr.children) SetFlags(c.go, state);
+    }
+
+    public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+    public Component AddComponent(Type t)
+    {
+        if (t == typeof(Transform)) return tr;
+        foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
+        {
+            foreach (Type q in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+            {
+                if (q != null && GetComponent(q) == null) AddComponent(q);
+            }
+        }
+        Component c = (Component)Activator.CreateInstance(t, true);
+        c.go = this;
+        components.Add(c);
+        Engine.AddComp(c);
+        Engine.SyncComp(c);
+        return c;
+    }
+    public T GetComponent<T>() where T : Component
+    {
+        foreach (Component c in components)
+        {
+            if (c is T t && !c.destroyed) return t;
+        }
+        return null;
+    }
+    public Component GetComponent(Type type)
+    {
+        foreach (Component c in components)
+        {
+            if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+        }
+        return null;
+    }
+    public T[] GetComponents<T>() where T : Component
+    {
+        List<T> l = new();
+        foreach (Component c in components)
+        {
+            if (c is T t && !c.destroyed) l.Add(t);
+        }
+        return l.ToArray();
+    }
+    public T GetComponentInChildren<T>() where T : Component
+    {
+        T[] all = GetComponentsInChildren<T>(false);
+        return all.Length > 0 ? all[0] : null;
+    }
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
+    {
+        List<T> l = new();
+        Collect(this, includeInactive, l);
+        return l.ToArray();
+    }
+    static void Collect<T>(GameObject g, bool all, List<T> l) where T : Component
+    {
+        if (!all && !g.activeInHierarchy) return;
+        l.AddRange(g.GetComponents<T>());
+        foreach (Transform c in g.tr.children) Collect(c.go, all, l);
+    }
+
+    public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+    {
+        if (!IsLive || !activeInHierarchy) return;
+        if (!Engine.Broadcast(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+        {
+            Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+    }
+    public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+    public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+    {
+        if (!IsLive || !activeInHierarchy) return;
+        if (!BroadcastTree(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+        {
+            Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+        }
+    }
+    public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
+    static bool BroadcastTree(GameObject g, string m, object v)
+    {
+        if (!g.activeInHierarchy) return false;
+        bool found = Engine.Broadcast(g, m, v);
+        foreach (Transform c in g.tr.children.ToArray()) found |= BroadcastTree(c.go, m, v);
+        return found;
+    }
+
+    public static GameObject Find(string name)
+    {
+        if (name.Contains("/"))
+        {
+            string[] p = name.TrimStart('/').Split(new[] { '/' }, 2);
+            foreach (GameObject g in Engine.objects)
+            {
+                if (g.IsLive && (object)g.tr.par == null && g.name == p[0])
+                {
+                    Transform t = p.Length > 1 ? g.tr.Find(p[1]) : g.tr;
+                    if (t != null && t.go.activeInHierarchy) return t.go;
+                }
+            }
+            return null;
+        }
+        foreach (GameObject g in Engine.objects)
+        {
+            if (g.IsLive && g.name == name && g.activeInHierarchy) return g;
+        }
+        return null;
+    }
+    public static GameObject FindGameObjectWithTag(string tag)
+    {
+        GameObject[] all = FindGameObjectsWithTag(tag);
+        return all.Length > 0 ? all[0] : null;
+    }
+    public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+    public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.FindAll(g => g.IsLive && g.tag == tag && g.activeInHierarchy).ToArray();
+}
+
+public class Transform : Component, IEnumerable
+{
+    internal Vector3 lp, ls = Vector3.one;
+    internal Quaternion lr = Quaternion.identity;
+    internal Transform par;
+    internal List<Transform> children = new();
+
+    internal Transform() { }
+    public Vector3 localPosition { get => lp; set => lp = value; }
+    public Quaternion localRotation { get => lr; set => lr = value; }
+    public Vector3 localScale { get => ls; set => ls = value; }
+    public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+    public Vector3 lossyScale => (object)par == null ? ls : Vector3.Scale(par.lossyScale, ls);
+    public Vector3 position { get => (object)par == null ? lp : par.TransformPoint(lp); set => lp = (object)par == null ? value : par.InverseTransformPoint(value); }
+    public Quaternion rotation { get => (object)par == null ? lr : par.rotation * lr; set => lr = (object)par == null ? value : Quaternion.Inverse(par.rotation) * value; }
+    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+    public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+    public Vector3 right => rotation * Vector3.right;
+    public Vector3 up => rotation * Vector3.up;
+
+    public Transform parent { get => par; set => SetParent(value, true); }
+    public Transform root => (object)par == null ? this : par.root;
+    public void SetParent(Transform p, bool worldPositionStays = true)
+    {
+        if (!p) p = null;
+        if (ReferenceEquals(p, par)) return;
+        for (Transform t = p; (object)t != null; t = t.par)
+        {
+            if (ReferenceEquals(t, this)) return;
+        }
+        Vector3 wp = position, ws = lossyScale;
+        Quaternion wr = rotation;
+        par?.children.Remove(this);
+        par = p;
+        par?.children.Add(this);
+        if (worldPositionStays)
+        {
+            position = wp;
+            rotation = wr;
+            ls = (object)par == null ? ws : Div(ws, par.lossyScale);
+        }
+        Engine.SyncTree(go);
+    }
+    public bool IsChildOf(Transform p)
+    {
+        for (Transform t = this; (object)t != null; t = t.par)
+        {
+            if (ReferenceEquals(t, p)) return true;
+        }
+        return false;
+    }
+    public int childCount => children.Count;
+    public Transform GetChild(int index) => children[index];
+    public Transform Find(string name)
+    {
+        Transform t = this;
+        foreach (string part in name.Split('/'))
+        {
+            t = t.children.Find(c => c.go.name == part);
+            if ((object)t == null) return null;
+        }
+        return t;
+    }
+    public Transform FindChild(string name) => Find(name);
+    public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+
+    public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Apply(Quaternion.Euler(eulers), relativeTo);
+    public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Apply(Quaternion.Euler(x, y, z), relativeTo);
+    public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Apply(Quaternion.AngleAxis(angle, axis), relativeTo);
+    public void RotateAroundLocal(Vector3 axis, float angle) => Apply(Quaternion.AngleAxis(angle, axis), Space.Self);
+    public void RotateAround(Vector3 point, Vector3 axis, float angle)
+    {
+        Quaternion q = Quaternion.AngleAxis(angle, axis);
+        position = point + q * (position - point);
+        rotation = q * rotation;
+    }
+    void Apply(Quaternion q, Space s)
+    {
+        if (s == Space.Self) lr = lr * q;
+        else rotation = q * rotation;
+    }
+    public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? TransformDirection(t) : t;
+    public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
+    public void LookAt(Vector3 target) => LookAt(target, Vector3.up);
+    public void LookAt(Vector3 target, Vector3 worldUp)
+    {
+        Vector3 d = target - position;
+        if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
+    }
+    public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+    public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+    public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+    public Vector3 InverseTransformPoint(Vector3 p) => Div(Quaternion.Inverse(rotation) * (p - position), lossyScale);
+    public Vector3 TransformDirection(Vector3 d) => rotation * d;
+    public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+    static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x != 0 ? a.x / b.x : a.x, b.y != 0 ? a.y / b.y : a.y, b.z != 0 ? a.z / b.z : a.z);
+
+    internal override void CopyFrom(Component src, Dictionary<object, object> map) { }
+}
