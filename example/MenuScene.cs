@@ -67,7 +67,7 @@ public static partial class Scenes
         ui.saleWin = Plain<PlainWin>(root, "saleWin", "saleClose", null, null);
         ui.shopWin = Plain<ShopWin>(root, "shopWin", "shopClose", null, null);
         ui.playWin = Plain<PlainWin>(root, "playWin", null, "play", ui.mainWin);
-        //BuildUpgradeWindows(ui, root.transform);
+        BuildUpgradeWindows(ui, root.transform);
 
         GameObject map = Make("LevelMap");
         LevelShow show = map.AddComponent<LevelShow>();

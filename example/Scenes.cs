@@ -18,12 +18,12 @@ public static partial class Scenes
 
     public static string Command(string[] words)
     {
-        return MenuCommand(words) ?? RunCommand(words);
+        return MenuCommand(words) ?? UpgradeCommand(words) ?? RunCommand(words);
     }
 
     public static string Look()
     {
-        return MenuLook() + RunLook();
+        return MenuLook() + UpgradeLook() + RunLook();
     }
 
     /// <summary>
@@ -50,12 +50,17 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A prefab: an object kept out of the scene until it is instantiated.
+    /// A prefab: an object kept out of the scene until it is instantiated; its components and
+    /// children get their messages in the copies only.
     /// </summary>
     public static GameObject Prefab(string name, params Type[] components)
     {
-        GameObject go = new GameObject(name, components);
+        GameObject go = new GameObject(name);
         Engine.MakePrefab(go);
+        foreach (Type t in components)
+        {
+            go.AddComponent(t);
+        }
         return go;
     }
 

@@ -1,8 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine): the player loop (Engine, not Unity API), Time, coroutines, messages, Instantiate, Destroy and level loading.
+// Stand-in for the Unity engine (UnityEngine): the player loop (class Engine, not Unity API), Time, coroutines, messages, Instantiate, Destroy and level loading.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
@@ -10,24 +11,16 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine;
 
 public class YieldInstruction { }
-
+public sealed class WaitForEndOfFrame : YieldInstruction { }
+public sealed class WaitForFixedUpdate : YieldInstruction { }
 public sealed class WaitForSeconds : YieldInstruction
 {
     internal float seconds;
-    public WaitForSeconds(float seconds)
-    {
-        this.seconds = seconds;
-    }
+    public WaitForSeconds(float seconds) => this.seconds = seconds;
 }
-
-public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 public class AsyncOperation : YieldInstruction
 {
     public bool isDone => true;
-    public float progress => 1f;
 }
 
 public sealed class Coroutine : YieldInstruction
@@ -38,81 +31,61 @@ public sealed class Coroutine : YieldInstruction
     internal bool done, waiting;
     internal double until = -1;
     internal int frame;
-    internal List<Coroutine> waiters;
+    internal List<Coroutine> waiters = new();
 
+    // Runs to the next yield and records what it waits for.
     internal void Step()
     {
-        if (done) return;
-        bool more;
+        bool more = false;
         try
         {
-            more = routine.MoveNext();
+            more = !done && routine.MoveNext();
         }
         catch (Exception e)
         {
-            more = false;
             Engine.Report(e);
         }
         if (done) return;
         if (!more)
         {
-            End();
+            List<Coroutine> resume = waiters.FindAll(w => w.waiting && !w.done);
+            Stop();
+            resume.ForEach(w => w.Step());
             return;
         }
         object y = routine.Current;
         frame = Time.frameCount;
-        until = y is WaitForSeconds w ? Engine.time + w.seconds : -1;
-        waiting = false;
+        until = y is WaitForSeconds s ? Engine.time + s.seconds : -1;
         if (y is IEnumerator e2) y = owner.StartCoroutine(e2);
-        if (y is Coroutine c && !c.done && !done)
-        {
-            waiting = true;
-            (c.waiters ??= new List<Coroutine>()).Add(this);
-        }
+        waiting = y is Coroutine c && !c.done && !done;
+        if (waiting) ((Coroutine)y).waiters.Add(this);
     }
     internal void Stop()
     {
-        if (done) return;
         done = true;
         owner.routines.Remove(this);
-        foreach (Coroutine w in waiters ?? new List<Coroutine>()) w.waiting = false;
-    }
-    void End()
-    {
-        done = true;
-        owner.routines.Remove(this);
-        foreach (Coroutine w in waiters ?? new List<Coroutine>())
-        {
-            if (w.waiting && !w.done) w.Step();
-        }
+        waiters.ForEach(w => w.waiting = false);
     }
     internal bool Due => !done && !waiting && frame < Time.frameCount && (until < 0 || Engine.time + 1e-5 >= until);
 }
 
 public static class Time
 {
+    static float scale = 1f;
     public static float time => (float)Engine.time;
     public static float deltaTime { get; internal set; }
     public static float unscaledDeltaTime { get; internal set; }
-    public static float unscaledTime => (float)Engine.realtime;
     public static float realtimeSinceStartup => (float)Engine.realtime;
     public static float timeSinceLevelLoad => (float)(Engine.time - Engine.levelTime);
     public static int frameCount { get; internal set; }
     public static float fixedDeltaTime { get; set; } = 0.02f;
-    public static float maximumDeltaTime { get; set; } = 0.33333334f;
-    static float scale = 1f;
     public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
 }
 
-// The player loop that the host and the tests drive. Not part of Unity's API.
+// The player loop that the host and the tests drive.
 public static class Engine
 {
-    sealed class Msg
-    {
-        public MethodInfo m;
-        public Type p;
-    }
-
+    sealed record Msg(MethodInfo m, Type p);
     sealed class Invocation
     {
         public MonoBehaviour owner;
@@ -128,50 +101,43 @@ public static class Engine
     internal static bool inFrame, dirty;
     internal static List<GameObject> objects = new();
     internal static List<Component> comps = new();
-    internal static List<Coroutine> coroutines = new();
+    static List<Coroutine> coroutines = new();
     static List<Invocation> invokes = new();
     static List<Object> pendingDestroy = new();
-    static List<KeyValuePair<Object, double>> delayed = new List<KeyValuePair<Object, double>>();
-    static HashSet<(BoxCollider, BoxCollider)> pairs = new HashSet<(BoxCollider, BoxCollider)>();
-    static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-    internal static Dictionary<string, Object> prefabs = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
-    static Dictionary<Type, Dictionary<string, Msg[]>> msgCache = new Dictionary<Type, Dictionary<string, Msg[]>>();
-    static Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
-    static readonly HashSet<Type> coreTypes = new HashSet<Type> { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ValueType) };
+    static List<(Object o, double t)> delayed = new();
+    static HashSet<(BoxCollider, BoxCollider)> pairs = new();
+    static Dictionary<int, Action> scenes = new();
+    internal static Dictionary<string, Object> prefabs = new(StringComparer.OrdinalIgnoreCase), loaded = new(StringComparer.OrdinalIgnoreCase);
+    static Dictionary<(Type, string), Msg[]> msgCache = new();
+    static Dictionary<Type, FieldInfo[]> fieldCache = new();
+    static readonly HashSet<Type> coreTypes = new() { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ValueType) };
 
-    /// <summary>Folder that Resources.Load reads text assets from.</summary>
+    // Folder that Resources.Load reads text assets from.
     public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-    /// <summary>Exceptions thrown by game code during messages and coroutines (Unity logs and goes on).</summary>
+    // Exceptions thrown by game code in messages and coroutines; like Unity they are logged and play goes on.
     public static readonly List<Exception> Exceptions = new();
-    /// <summary>Rethrow exceptions from game code instead of only logging them.</summary>
     public static bool ThrowExceptions;
-    /// <summary>Set by Application.Quit.</summary>
+    // Set by Application.Quit.
     public static bool QuitRequested;
-
-    /// <summary>All live scene GameObjects, in creation order.</summary>
+    // The live scene GameObjects in creation order, and those without a parent.
     public static List<GameObject> Objects => objects.FindAll(g => g.IsLive);
-    /// <summary>The live scene GameObjects without a parent.</summary>
     public static List<GameObject> Roots => objects.FindAll(g => g.IsLive && (object)g.tr.par == null);
 
     public static void Reset()
     {
         foreach (GameObject g in objects) Kill(g);
-        foreach (Object o in prefabs.Values)
-        {
-            if (o is GameObject g) KillTree(g);
-            o.destroyed = true;
-        }
+        foreach (Object o in prefabs.Values) Kill(o);
         objects.Clear();
         comps.Clear();
         coroutines.Clear();
         invokes.Clear();
-        pendingDestroy.Clear();
         delayed.Clear();
         pairs.Clear();
         scenes.Clear();
         prefabs.Clear();
-        Resources.cache.Clear();
+        loaded.Clear();
         Exceptions.Clear();
+        pendingDestroy.Clear();
         defer = 0;
         pendingLevel = -1;
         inFrame = dirty = QuitRequested = ThrowExceptions = false;
@@ -179,7 +145,6 @@ public static class Engine
         Time.deltaTime = Time.unscaledDeltaTime = 0;
         Time.frameCount = 0;
         Time.timeScale = 1f;
-        Time.fixedDeltaTime = 0.02f;
         Input.Reset();
         Screen.width = 960;
         Screen.height = 640;
@@ -189,42 +154,37 @@ public static class Engine
         PlayerPrefs.DeleteAll();
         Shader.globals.Clear();
     }
-
-    static void KillTree(GameObject g)
+    static void Kill(Object o)
     {
-        Kill(g);
-        foreach (Transform c in g.tr.children) KillTree(c.go);
-    }
-    static void Kill(GameObject g)
-    {
-        g.destroyed = true;
-        foreach (Component c in g.components)
+        o.destroyed = true;
+        foreach (GameObject x in o is GameObject g ? Tree(g) : new())
         {
-            c.destroyed = true;
-            if (c is MonoBehaviour mb) mb.routines.Clear();
+            x.destroyed = true;
+            x.components.ForEach(c => c.destroyed = true);
         }
     }
 
     public static void RegisterScene(int index, Action build) => scenes[index] = build;
+    // For Resources.Load(path); a GameObject becomes an asset (see MakePrefab).
     public static void RegisterPrefab(string path, Object prefab)
     {
         prefabs[path] = prefab;
         if (prefab is GameObject g) MakePrefab(g);
     }
-    /// <summary>Turns a GameObject and its children into an asset: out of the scene, no messages.</summary>
+    // Takes a GameObject and its children out of the scene: no messages, not found by Find or triggers.
     public static void MakePrefab(GameObject go)
     {
-        go.asset = true;
-        dirty = true;
-        foreach (Component c in go.components)
+        foreach (GameObject g in Tree(go))
         {
-            if (c is Behaviour b) b.enabledSent = false;
-            if (c is MonoBehaviour mb) mb.StopAllCoroutines();
+            g.asset = dirty = true;
+            foreach (Component c in g.components)
+            {
+                if (c is Behaviour b) b.enabledSent = false;
+                (c as MonoBehaviour)?.StopAllCoroutines();
+            }
         }
-        foreach (Transform t in go.tr.children) MakePrefab(t.go);
     }
-
-    /// <summary>Runs build with Awake/OnEnable deferred, then wakes every object in creation order.</summary>
+    // Runs build with Awake/OnEnable deferred (as while Unity loads a scene), then wakes the objects in creation order.
     public static void Build(Action build)
     {
         defer++;
@@ -236,9 +196,10 @@ public static class Engine
         {
             defer--;
         }
-        if (defer == 0) SyncAll();
+        if (defer == 0) Array.ForEach(objects.ToArray(), SyncGO);
     }
 
+    // One frame: Start, Update, coroutines, Invokes, LateUpdate, triggers, visibility, destroys, level load.
     public static bool Step(float dt = 1f / 30f)
     {
         Compact();
@@ -274,14 +235,8 @@ public static class Engine
             Phase(snap, "LateUpdate");
             Triggers();
             Visibility();
-            for (int i = delayed.Count - 1; i >= 0; i--)
-            {
-                if (delayed[i].Value <= time + 1e-5)
-                {
-                    pendingDestroy.Add(delayed[i].Key);
-                    delayed.RemoveAt(i);
-                }
-            }
+            pendingDestroy.AddRange(delayed.FindAll(d => d.t <= time + 1e-5).ConvertAll(d => d.o));
+            delayed.RemoveAll(d => d.t <= time + 1e-5);
         }
         finally
         {
@@ -293,16 +248,10 @@ public static class Engine
             pendingDestroy.RemoveAt(0);
             DestroyNow(o);
         }
-        if (pendingLevel >= 0)
-        {
-            int l = pendingLevel;
-            pendingLevel = -1;
-            LoadNow(l);
-        }
+        if (pendingLevel >= 0) LoadNow(pendingLevel);
         Compact();
         return !QuitRequested;
     }
-
     static void Phase(Component[] snap, string name)
     {
         foreach (Component c in snap)
@@ -310,33 +259,23 @@ public static class Engine
             if (c is MonoBehaviour mb && mb.started && mb.enabledSent && !mb.destroyed) Call(mb, name);
         }
     }
-
-    /// <summary>Steps frames until this much unscaled time has passed.</summary>
+    // Steps frames until this much unscaled time has passed.
     public static void Run(float seconds, float dt = 1f / 30f)
     {
-        int n = (int)Math.Ceiling(seconds / dt - 1e-4);
-        for (int i = 0; i < n; i++) Step(dt);
+        for (int i = (int)Math.Ceiling(seconds / dt - 1e-4); i > 0; i--) Step(dt);
     }
     public static bool RunUntil(Func<bool> cond, float maxSeconds, float dt = 1f / 30f)
     {
-        for (double t = 0; t < maxSeconds - 1e-6; t += dt)
-        {
-            if (cond()) return true;
-            Step(dt);
-        }
+        for (double t = 0; t < maxSeconds - 1e-6 && !cond(); t += dt) Step(dt);
         return cond();
     }
-    /// <summary>Sends OnApplicationPause(paused) to every live active behaviour.</summary>
+    // Sends OnApplicationPause(paused) to every active script.
     public static void ApplicationPause(bool paused)
     {
-        foreach (Component c in comps.ToArray())
-        {
-            if (c is MonoBehaviour && c.Alive && c.go.IsLive && c.go.activeInHierarchy) Send(c, "OnApplicationPause", paused);
-        }
+        foreach (GameObject g in Objects.FindAll(g => g.activeInHierarchy)) Broadcast(g, "OnApplicationPause", paused);
     }
 
-    // ---- registration and activity ----
-    internal static void AddObject(GameObject g) => objects.Add(g);
+    // ---- scene membership and activity ----
     internal static void AddComp(Component c)
     {
         if (!(c is Transform) && c.go.IsLive) comps.Add(c);
@@ -348,94 +287,73 @@ public static class Engine
         objects.RemoveAll(g => !g.IsLive);
         comps.RemoveAll(c => c.destroyed || !c.go.IsLive);
     }
-    internal static Object[] Find(Type t, bool first)
+    internal static Object[] Find(Type t)
     {
-        List<Object> l = new();
-        IEnumerable src = typeof(Component).IsAssignableFrom(t) ? comps : typeof(GameObject) == t ? objects : null;
-        foreach (Object o in src ?? new Object[0])
-        {
-            GameObject g = o as GameObject ?? ((Component)o).go;
-            if (t.IsInstanceOfType(o) && !o.destroyed && g.IsLive && g.activeInHierarchy)
-            {
-                l.Add(o);
-                if (first) break;
-            }
-        }
-        return l.ToArray();
+        IEnumerable<Object> src = t == typeof(GameObject) ? objects : comps;
+        return src.Where(o => t.IsInstanceOfType(o) && !o.destroyed && ((o as GameObject) ?? ((Component)o).go) is GameObject g && g.IsLive && g.activeInHierarchy).ToArray();
     }
-    static void SyncAll()
+    // The object and its descendants, depth first; activeOnly skips inactive subtrees.
+    internal static List<GameObject> Tree(GameObject g, bool activeOnly = false, List<GameObject> l = null)
     {
-        foreach (GameObject g in objects.ToArray()) SyncGO(g);
+        l ??= new();
+        if (activeOnly && !g.activeInHierarchy) return l;
+        l.Add(g);
+        foreach (Transform c in g.tr.children) Tree(c.go, activeOnly, l);
+        return l;
     }
     internal static void SyncTree(GameObject g)
     {
-        if (defer > 0) return;
-        SyncGO(g);
-        foreach (Transform c in g.tr.children.ToArray()) SyncTree(c.go);
+        if (defer == 0) Tree(g).ForEach(SyncGO);
     }
     static void SyncGO(GameObject g)
     {
-        if (!g.IsLive) return;
-        foreach (Component c in g.components.ToArray()) SyncComp(c);
+        if (g.IsLive) Array.ForEach(g.components.ToArray(), SyncComp);
     }
+    // Brings a component's messages in line with its object's activity: Awake once, OnEnable/OnDisable on change.
     internal static void SyncComp(Component c)
     {
         if (defer > 0 || c.destroyed) return;
         GameObject g = c.go;
-        bool act = g.IsLive && g.activeInHierarchy;
-        if (act && !c.awoken)
+        if (!c.awoken && g.IsLive && g.activeInHierarchy)
         {
             c.awoken = true;
             if (c is MonoBehaviour) Call(c, "Awake");
             if (c.destroyed) return;
-            act = g.IsLive && g.activeInHierarchy;
         }
-        if (c is Behaviour b)
+        bool act = g.IsLive && g.activeInHierarchy;
+        if (c is Behaviour b && b.enabledSent != (act && b.m_enabled))
         {
-            bool want = act && b.m_enabled;
-            if (want != b.enabledSent)
-            {
-                b.enabledSent = want;
-                if (c is MonoBehaviour) Call(c, want ? "OnEnable" : "OnDisable");
-            }
+            b.enabledSent = !b.enabledSent;
+            if (c is MonoBehaviour) Call(c, b.enabledSent ? "OnEnable" : "OnDisable");
         }
         if (!act && c is MonoBehaviour mb && mb.routines.Count > 0) mb.StopAllCoroutines();
     }
 
-    // ---- messages ----
+    // ---- messages: methods found by name on the runtime type, any access, 0 or 1 parameter ----
     static Msg[] Methods(Type t, string name)
     {
-        if (!msgCache.TryGetValue(t, out Dictionary<string, Msg[]> d)) msgCache[t] = d = new Dictionary<string, Msg[]>();
-        if (d.TryGetValue(name, out Msg[] r)) return r;
+        if (msgCache.TryGetValue((t, name), out Msg[] r)) return r;
         List<Msg> l = new();
         for (Type k = t; k != null && k != typeof(MonoBehaviour); k = k.BaseType)
         {
             foreach (MethodInfo m in k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (m.Name != name || m.IsAbstract || m.ContainsGenericParameters) continue;
                 ParameterInfo[] ps = m.GetParameters();
                 Type p = ps.Length == 1 ? ps[0].ParameterType : null;
-                if (ps.Length <= 1 && !l.Exists(x => x.p == p)) l.Add(new Msg { m = m, p = p });
+                if (m.Name == name && ps.Length <= 1 && !m.IsAbstract && !m.ContainsGenericParameters && !l.Exists(x => x.p == p)) l.Add(new Msg(m, p));
             }
         }
-        return d[name] = l.ToArray();
+        return msgCache[(t, name)] = l.ToArray();
     }
-    // Calls a message on one component; with an argument a one-parameter method that takes it is
-    // preferred, else a parameterless one. Returns the method's result; found tells if one existed.
+    // Calls a message on one component: a one-parameter method taking arg is preferred, else a parameterless one.
     internal static object Send(Component c, string name, object arg, out bool found)
     {
-        Msg one = null, zero = null;
-        foreach (Msg m in Methods(c.GetType(), name))
-        {
-            if (m.p == null) zero = m;
-            else if (one == null && arg != null && m.p.IsInstanceOfType(arg)) one = m;
-        }
-        Msg pick = one ?? zero;
+        Msg[] ms = Methods(c.GetType(), name);
+        Msg pick = Array.Find(ms, m => arg != null && m.p != null && m.p.IsInstanceOfType(arg)) ?? Array.Find(ms, m => m.p == null);
         found = pick != null;
-        if (pick == null) return null;
         try
         {
-            return pick.m.Invoke(c, pick.p == null ? null : new[] { arg });
+            return pick?.m.Invoke(c, pick.p == null ? null : new[] { arg });
         }
         catch (TargetInvocationException e)
         {
@@ -443,8 +361,7 @@ public static class Engine
             return null;
         }
     }
-    internal static object Send(Component c, string name, object arg) => Send(c, name, arg, out bool _);
-    internal static object Call(Component c, string name) => Send(c, name, null, out bool _);
+    internal static object Call(Component c, string name) => Send(c, name, null, out _);
     internal static bool Broadcast(GameObject g, string name, object arg)
     {
         bool any = false;
@@ -466,7 +383,7 @@ public static class Engine
         if (ThrowExceptions) ExceptionDispatchInfo.Capture(e).Throw();
     }
 
-    // ---- coroutines and invokes ----
+    // ---- coroutines and Invoke ----
     internal static Coroutine StartCo(MonoBehaviour mb, IEnumerator routine, string name)
     {
         if (routine == null) return null;
@@ -475,193 +392,139 @@ public static class Engine
             Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
             return null;
         }
-        Coroutine c = new Coroutine { owner = mb, routine = routine, methodName = name };
+        Coroutine c = new() { owner = mb, routine = routine, methodName = name };
         mb.routines.Add(c);
         coroutines.Add(c);
         c.Step();
         return c;
     }
-    internal static void AddInvoke(MonoBehaviour mb, string name, float t, float repeat)
-    {
-        invokes.Add(new Invocation { owner = mb, name = name, due = time + t, repeat = repeat, frame = Time.frameCount });
-    }
-    internal static void CancelInvoke(MonoBehaviour mb, string name)
-    {
-        foreach (Invocation i in invokes)
-        {
-            if (i.owner == mb && (name == null || i.name == name)) i.dead = true;
-        }
-    }
+    internal static void AddInvoke(MonoBehaviour mb, string name, float t, float repeat) => invokes.Add(new Invocation { owner = mb, name = name, due = time + t, repeat = repeat, frame = Time.frameCount });
+    internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.FindAll(i => i.owner == mb && (name == null || i.name == name)).ForEach(i => i.dead = true);
     internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Exists(i => !i.dead && i.owner == mb && (name == null || i.name == name));
     static void RunInvokes()
     {
         foreach (Invocation i in invokes.ToArray())
         {
-            if (i.dead || i.owner.destroyed)
-            {
-                i.dead = true;
-                continue;
-            }
-            if (i.frame >= Time.frameCount || time + 1e-5 < i.due) continue;
-            if (i.repeat > 0) i.due += i.repeat;
-            else if (i.repeat < 0) i.dead = true;
+            i.dead |= i.owner.destroyed;
+            if (i.dead || i.frame >= Time.frameCount || time + 1e-5 < i.due) continue;
+            i.due += Math.Max(i.repeat, 0);
+            i.dead = i.repeat < 0;
             Send(i.owner, i.name, null, out bool found);
             if (!found) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
         }
         invokes.RemoveAll(i => i.dead);
     }
 
-    // ---- triggers and visibility ----
+    // ---- triggers (world AABBs, rotation ignored, swept along z) and visibility ----
     static bool Valid(BoxCollider c) => !c.destroyed && c.enabled && c.go.IsLive && c.go.activeInHierarchy;
     static void Triggers()
     {
-        List<(BoxCollider c, Vector3 min, Vector3 max)> l = new List<(BoxCollider, Vector3, Vector3)>();
+        List<(BoxCollider c, Vector3 min, Vector3 max)> l = new();
         foreach (Component k in comps)
         {
             if (k is BoxCollider c && Valid(c))
             {
-                Transform t = c.go.tr;
-                Vector3 s = t.lossyScale, mid = t.position + Vector3.Scale(c.center, s);
-                Vector3 h = Vector3.Scale(c.size, s) * 0.5f;
-                h = new Vector3(Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z));
+                Vector3 s = c.go.tr.lossyScale, mid = c.go.tr.position + Vector3.Scale(c.center, s), h = Vector3.Scale(c.size, s) * 0.5f;
+                h = new(Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z));
                 l.Add((c, mid - h, mid + h));
             }
         }
         l.Sort((a, b) => a.min.z.CompareTo(b.min.z));
-        HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
+        HashSet<(BoxCollider, BoxCollider)> now = new();
         for (int i = 0; i < l.Count; i++)
         {
-            var a = l[i];
-            for (int j = i + 1; j < l.Count && l[j].min.z <= a.max.z; j++)
+            for (int j = i + 1; j < l.Count && l[j].min.z <= l[i].max.z; j++)
             {
-                var b = l[j];
-                if (!a.c.isTrigger && !b.c.isTrigger || ReferenceEquals(a.c.go, b.c.go)) continue;
-                if (a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y)
+                var (a, b) = (l[i], l[j]);
+                if ((a.c.isTrigger || b.c.isTrigger) && !ReferenceEquals(a.c.go, b.c.go) && a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y)
                 {
                     now.Add(a.c.id < b.c.id ? (a.c, b.c) : (b.c, a.c));
                 }
             }
         }
-        List<(BoxCollider, BoxCollider)> exits = new List<(BoxCollider, BoxCollider)>(), enters = new List<(BoxCollider, BoxCollider)>();
-        foreach (var p in pairs)
-        {
-            if (!now.Contains(p)) exits.Add(p);
-        }
-        foreach (var p in now)
-        {
-            if (!pairs.Contains(p)) enters.Add(p);
-        }
+        List<(BoxCollider, BoxCollider)> exits = new(pairs), enters = new(now);
+        exits.RemoveAll(now.Contains);
+        enters.RemoveAll(pairs.Contains);
         pairs = now;
-        foreach (var p in exits) Touch(p, "OnTriggerExit");
-        foreach (var p in enters) Touch(p, "OnTriggerEnter");
+        exits.ForEach(p => Touch(p, "OnTriggerExit"));
+        enters.ForEach(p => Touch(p, "OnTriggerEnter"));
     }
     static void Touch((BoxCollider a, BoxCollider b) p, string msg)
     {
         if (Valid(p.a) && Valid(p.b)) Broadcast(p.a.go, msg, p.b);
         if (Valid(p.a) && Valid(p.b)) Broadcast(p.b.go, msg, p.a);
     }
+    // Visible: the object's z lies between the main camera's z and its far clip plane.
     static void Visibility()
     {
         Camera cam = Camera.main;
-        float z0 = (object)cam != null ? cam.transform.position.z : 0, far = (object)cam != null ? cam.farClipPlane : 0;
         foreach (Component k in comps.ToArray())
         {
             if (!(k is Renderer r) || r.destroyed || !r.go.IsLive) continue;
             if (!r.enabled || !r.go.activeInHierarchy)
             {
-                r.known = false;
-                r.isVisible = false;
+                r.known = r.isVisible = false;
                 continue;
             }
-            float z = r.go.tr.position.z;
-            bool v = (object)cam != null && z >= z0 && z <= z0 + far;
-            if (r.known && v == r.isVisible) continue;
-            bool send = r.known || v;
+            float z = r.go.tr.position.z, z0 = cam ? cam.transform.position.z : 0;
+            bool v = cam && z >= z0 && z <= z0 + cam.farClipPlane, send = r.known ? v != r.isVisible : v;
             r.known = true;
             r.isVisible = v;
             if (send) Broadcast(r.go, v ? "OnBecameVisible" : "OnBecameInvisible", null);
         }
     }
 
-    // ---- destroy and levels ----
+    // ---- Destroy and levels ----
     internal static void Destroy(Object o, float t)
     {
-        if ((object)o == null || o.destroyed) return;
-        if (t > 0) delayed.Add(new KeyValuePair<Object, double>(o, time + t));
+        if (!o) return;
+        if (t > 0) delayed.Add((o, time + t));
         else if (inFrame) pendingDestroy.Add(o);
         else DestroyNow(o);
     }
     internal static void DestroyNow(Object o)
     {
-        if ((object)o == null || o.destroyed) return;
+        if (!o) return;
         if (o is Transform)
         {
             Debug.LogError("Destroying the transform component is not allowed.");
             return;
         }
-        if (o is Component c)
-        {
-            if (c is Behaviour b && b.enabledSent)
-            {
-                b.enabledSent = false;
-                Call(c, "OnDisable");
-            }
-            if (c.awoken && c is MonoBehaviour) Call(c, "OnDestroy");
-            c.destroyed = true;
-            c.go.components.Remove(c);
-            EndComp(c);
-            return;
-        }
-        if (!(o is GameObject g))
+        List<GameObject> all = o is GameObject g ? Tree(g) : new();
+        List<Component> cs = o is Component c ? new() { c } : new();
+        all.ForEach(x => cs.AddRange(x.components));
+        if (cs.Count == 0)
         {
             o.destroyed = true;
             return;
         }
-        List<GameObject> all = new();
-        Gather(g, all);
-        foreach (GameObject x in all)
+        foreach (Component k in cs)
         {
-            foreach (Component k in x.components.ToArray())
+            if (k is Behaviour b && b.enabledSent && !k.destroyed)
             {
-                if (k is Behaviour b && b.enabledSent && !k.destroyed)
-                {
-                    b.enabledSent = false;
-                    if (k is MonoBehaviour) Call(k, "OnDisable");
-                }
+                b.enabledSent = false;
+                if (k is MonoBehaviour) Call(k, "OnDisable");
             }
         }
-        foreach (GameObject x in all)
+        foreach (Component k in cs)
         {
-            foreach (Component k in x.components.ToArray())
+            if (k.awoken && k is MonoBehaviour && !k.destroyed) Call(k, "OnDestroy");
+        }
+        foreach (Component k in cs)
+        {
+            k.destroyed = dirty = true;
+            if (k is MonoBehaviour mb)
             {
-                if (k.awoken && k is MonoBehaviour && !k.destroyed) Call(k, "OnDestroy");
+                mb.StopAllCoroutines();
+                CancelInvoke(mb, null);
             }
         }
-        foreach (GameObject x in all)
+        all.ForEach(x => x.destroyed = true);
+        if (o is Component one) one.go.components.Remove(one);
+        else if (o is GameObject root)
         {
-            x.destroyed = true;
-            foreach (Component k in x.components)
-            {
-                k.destroyed = true;
-                EndComp(k);
-            }
-        }
-        g.tr.par?.children.Remove(g.tr);
-        g.tr.par = null;
-        dirty = true;
-    }
-    static void Gather(GameObject g, List<GameObject> all)
-    {
-        all.Add(g);
-        foreach (Transform t in g.tr.children) Gather(t.go, all);
-    }
-    static void EndComp(Component c)
-    {
-        dirty = true;
-        if (c is MonoBehaviour mb)
-        {
-            mb.StopAllCoroutines();
-            CancelInvoke(mb, null);
+            root.tr.par?.children.Remove(root.tr);
+            root.tr.par = null;
         }
     }
     internal static void LoadLevel(int index)
@@ -669,39 +532,29 @@ public static class Engine
         if (inFrame) pendingLevel = index;
         else LoadNow(index);
     }
+    // Destroys the scene but the DontDestroyOnLoad objects, then builds the registered scene.
     static void LoadNow(int index)
     {
+        pendingLevel = -1;
         if (!scenes.TryGetValue(index, out Action build))
         {
             Debug.LogError("Level '" + index + "' (-1) couldn't be loaded because it has not been added to the build settings.");
             return;
         }
-        foreach (GameObject g in objects.ToArray())
-        {
-            if (g.IsLive && (object)g.tr.par == null && !g.keep) DestroyNow(g);
-        }
+        Roots.FindAll(g => !g.keep).ForEach(DestroyNow);
         Application.loadedLevel = index;
         levelTime = time;
         Build(build);
     }
+    // Resources.Load: a registered prefab, else a TextAsset from ResourcesPath/<path>.*
     internal static Object LoadResource(string path)
     {
-        if (prefabs.TryGetValue(path, out Object p)) return p;
-        if (Resources.cache.TryGetValue(path, out Object a)) return a;
+        if (prefabs.TryGetValue(path, out Object p) || loaded.TryGetValue(path, out p)) return p;
         string dir = Path.Combine(ResourcesPath, Path.GetDirectoryName(path) ?? ""), file = Path.GetFileName(path);
-        if (!Directory.Exists(dir)) return null;
-        string[] files = Directory.GetFiles(dir);
+        string[] files = Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
         Array.Sort(files, StringComparer.Ordinal);
-        foreach (string f in files)
-        {
-            if (!f.EndsWith(".meta") && string.Equals(Path.GetFileNameWithoutExtension(f), file, StringComparison.OrdinalIgnoreCase))
-            {
-                TextAsset t = new(File.ReadAllText(f), File.ReadAllBytes(f)) { name = file };
-                Resources.cache[path] = t;
-                return t;
-            }
-        }
-        return null;
+        string f = Array.Find(files, x => !x.EndsWith(".meta") && string.Equals(Path.GetFileNameWithoutExtension(x), file, StringComparison.OrdinalIgnoreCase));
+        return f == null ? null : loaded[path] = new TextAsset(File.ReadAllText(f), File.ReadAllBytes(f)) { name = file };
     }
 
     // ---- Instantiate ----
@@ -711,32 +564,27 @@ public static class Engine
         GameObject src = original as GameObject ?? (original as Component)?.go;
         if ((object)src == null)
         {
-            Object o = (Object)CloneShallow(original);
+            Object o = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
             o.id = ++nextId;
             o.name = original.name + "(Clone)";
             return o;
         }
-        Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+        Dictionary<object, object> map = new(ReferenceEqualityComparer.Instance);
         List<Component> srcs = new();
         GameObject root = CloneTree(src, null, map, srcs);
         root.name = src.name + "(Clone)";
         root.tr.lp = pos ?? src.tr.position;
         root.tr.lr = rot ?? src.tr.rotation;
-        foreach (Component c in srcs) ((Component)map[c]).CopyFrom(c, map);
+        srcs.ForEach(c => ((Component)map[c]).CopyFrom(c, map));
         SyncTree(root);
         return (Object)map[original];
     }
-    static object CloneShallow(object o) => typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
     static GameObject CloneTree(GameObject s, Transform parent, Dictionary<object, object> map, List<Component> srcs)
     {
-        GameObject g = new(s.name) { tag = s.tag, layer = s.layer };
-        g.m_active = s.m_active;
+        GameObject g = new(s.name) { tag = s.tag, layer = s.layer, m_active = s.m_active };
         map[s] = g;
         map[s.tr] = g.tr;
-        g.tr.lp = s.tr.lp;
-        g.tr.lr = s.tr.lr;
-        g.tr.ls = s.tr.ls;
-        g.tr.par = parent;
+        (g.tr.lp, g.tr.lr, g.tr.ls, g.tr.par) = (s.tr.lp, s.tr.lr, s.tr.ls, parent);
         parent?.children.Add(g.tr);
         foreach (Component c in s.components)
         {
@@ -751,16 +599,14 @@ public static class Engine
         foreach (Transform t in s.tr.children) CloneTree(t.go, g.tr, map, srcs);
         return g;
     }
+    // The game's fields (declared below UnityEngine's base classes), [NonSerialized] ones excepted.
     static FieldInfo[] Fields(Type t)
     {
         if (fieldCache.TryGetValue(t, out FieldInfo[] r)) return r;
         List<FieldInfo> l = new();
-        for (Type k = t; k != null && !coreTypes.Contains(k); k = k.BaseType)
+        for (Type k = t; !coreTypes.Contains(k); k = k.BaseType)
         {
-            foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (!f.IsDefined(typeof(NonSerializedAttribute), false)) l.Add(f);
-            }
+            l.AddRange(Array.FindAll(k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => !f.IsDefined(typeof(NonSerializedAttribute), false)));
         }
         return fieldCache[t] = l.ToArray();
     }
@@ -768,6 +614,7 @@ public static class Engine
     {
         foreach (FieldInfo f in Fields(src.GetType())) f.SetValue(dst, Remap(f.GetValue(src), map));
     }
+    // References into the cloned hierarchy point to the clone; arrays, lists and [Serializable] game objects are copied.
     static object Remap(object v, Dictionary<object, object> map)
     {
         if (v == null || v is string || v is Delegate || v is Type) return v;
@@ -776,11 +623,12 @@ public static class Engine
         if (v is Object || t.IsPrimitive || t.IsEnum) return v;
         if (v is Array a)
         {
-            Type et = t.GetElementType();
-            if (a.Rank != 1 || et.IsPrimitive || et.IsEnum || et == typeof(string)) return a.Clone();
-            Array b = Array.CreateInstance(et, a.Length);
+            Array b = (Array)a.Clone();
             map[v] = b;
-            for (int i = 0; i < a.Length; i++) b.SetValue(Remap(a.GetValue(i), map), i);
+            if (a.Rank == 1 && !t.GetElementType().IsPrimitive)
+            {
+                for (int i = 0; i < a.Length; i++) b.SetValue(Remap(a.GetValue(i), map), i);
+            }
             return b;
         }
         if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
@@ -791,7 +639,7 @@ public static class Engine
             return l;
         }
         if (t.Assembly == typeof(object).Assembly || !t.IsDefined(typeof(SerializableAttribute), false)) return v;
-        object c = !t.IsValueType && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+        object c = !t.IsValueType && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
             ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
         if (!t.IsValueType) map[v] = c;
         CopyFields(v, c, map);

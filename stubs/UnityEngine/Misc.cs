@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Camera, Renderer, colliders, legacy Animation, audio, Input, Screen, Application, Resources, Debug and plain settings.
+// Stand-in for the Unity engine (UnityEngine): Camera, Renderer, BoxCollider, legacy Animation, audio, Input, Screen, Application, Resources, Debug and plain settings.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,55 +7,33 @@ namespace UnityEngine;
 
 public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 public enum Space { World, Self }
-public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 public enum BlendWeights { OneBone = 1, TwoBones = 2, FourBones = 4 }
-public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 public enum KeyCode
 {
     None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
     Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
     A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-    UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-    LeftShift = 304, Mouse0 = 323, Mouse1, Mouse2
+    UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2
 }
-
-[AttributeUsage(AttributeTargets.Class)]
 public sealed class ExecuteInEditMode : Attribute { }
-
-[AttributeUsage(AttributeTargets.Field)]
 public sealed class SerializeField : Attribute { }
-
-[AttributeUsage(AttributeTargets.Field)]
 public sealed class HideInInspector : Attribute { }
-
 [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 public sealed class RequireComponent : Attribute
 {
     public Type m_Type0, m_Type1, m_Type2;
-    public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent;
-    public RequireComponent(Type a, Type b) : this(a) => m_Type1 = b;
-    public RequireComponent(Type a, Type b, Type c) : this(a, b) => m_Type2 = c;
+    public RequireComponent(Type a, Type b = null, Type c = null) => (m_Type0, m_Type1, m_Type2) = (a, b, c);
 }
 
 public class Camera : Behaviour
 {
-    public float farClipPlane = 1000f, nearClipPlane = 0.3f, fieldOfView = 60f, depth, orthographicSize = 5f;
-    public bool orthographic;
-    public int cullingMask = -1;
-    public Color backgroundColor = Color.black;
-    public static Camera main
-    {
-        get
-        {
-            foreach (Component c in Engine.comps)
-            {
-                if (c is Camera k && k.enabledSent && !k.destroyed && k.go.tag == "MainCamera") return k;
-            }
-            return null;
-        }
-    }
-    public static Camera[] allCameras => Array.ConvertAll(Engine.comps.FindAll(c => c is Camera k && k.enabledSent && !k.destroyed).ToArray(), c => (Camera)c);
+    public float farClipPlane = 1000f, nearClipPlane = 0.3f, fieldOfView = 60f, depth;
+    // The first enabled camera on an active object tagged MainCamera.
+    public static Camera main => (Camera)Engine.comps.Find(c => c is Camera k && k.enabledSent && !k.destroyed && k.go.tag == "MainCamera");
+    public static Camera[] allCameras => Engine.comps.FindAll(c => c is Camera k && k.enabledSent && !k.destroyed).ConvertAll(c => (Camera)c).ToArray();
 }
 
 public class Renderer : Component
@@ -70,14 +48,12 @@ public class Renderer : Component
         known = isVisible = false;
     }
 }
-
 public class MeshRenderer : Renderer { }
 
 public class Collider : Component
 {
     public bool enabled = true, isTrigger;
 }
-
 public class BoxCollider : Collider
 {
     public Vector3 center, size = Vector3.one;
@@ -97,13 +73,8 @@ public sealed class AnimationClip : Object
     public float length { get; set; }
     public WrapMode wrapMode { get; set; }
     public AnimationClip() { }
-    /// <summary>Host convenience: a named clip of a given length.</summary>
-    public AnimationClip(string name, float length, bool loop = false)
-    {
-        this.name = name;
-        this.length = length;
-        wrapMode = loop ? WrapMode.Loop : WrapMode.Once;
-    }
+    // Host convenience: a named clip of a given length.
+    public AnimationClip(string name, float length, bool loop = false) => (this.name, this.length, wrapMode) = (name, length, loop ? WrapMode.Loop : WrapMode.Once);
 }
 
 public sealed class AnimationState : TrackedReference
@@ -114,20 +85,17 @@ public sealed class AnimationState : TrackedReference
     public float speed { get; set; } = 1f;
     public float weight { get; set; }
     public bool enabled { get; set; }
-    public int layer { get; set; }
     public WrapMode wrapMode { get; set; }
     public float length => clip.length;
     public float normalizedTime { get => length > 0 ? time / length : 0f; set => time = value * length; }
     internal bool loop => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
     internal bool playing => enabled && (loop || (speed >= 0 ? time < length : time > 0));
+    // A looping state wraps; another stops at its end and keeps its time.
     internal void Advance(float dt)
     {
         time += dt * speed;
-        if (loop)
-        {
-            if (length > 0) time = Mathf.Repeat(time, length);
-        }
-        else if (speed >= 0 && time >= length || speed < 0 && time <= 0)
+        if (loop && length > 0) time = Mathf.Repeat(time, length);
+        else if (!loop && (speed >= 0 ? time >= length : time <= 0))
         {
             time = Mathf.Clamp(time, 0, length);
             enabled = false;
@@ -140,68 +108,39 @@ public sealed class Animation : Behaviour, IEnumerable
 {
     List<AnimationState> states = new();
     public AnimationClip clip { get; set; }
-    public bool playAutomatically = true;
     public WrapMode wrapMode;
-
     public AnimationState this[string name] => states.Find(s => s.name == name);
     public void AddClip(AnimationClip clip, string newName)
     {
-        RemoveClip(newName);
+        states.RemoveAll(s => s.name == newName);
         states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip.wrapMode });
-        if (!this.clip) this.clip = clip;
+        this.clip = this.clip ? this.clip : clip;
     }
-    public void RemoveClip(string name) => states.RemoveAll(s => s.name == name);
     public AnimationClip GetClip(string name) => this[name]?.clip;
     public int GetClipCount() => states.Count;
     public bool isPlaying => states.Exists(s => s.playing);
     public bool IsPlaying(string name) => this[name]?.playing == true;
-    public bool Play()
-    {
-        AnimationState s = states.Find(x => x.clip == clip);
-        return s != null && Play(s.name);
-    }
-    // Unity's Play: stops the other states; a state that is already playing is not rewound.
+    public bool Play() => states.Find(s => s.clip == clip) is AnimationState s && Play(s.name);
+    // Like Unity: stops the other states; a state that is already playing is not rewound.
     public bool Play(string animation)
     {
         AnimationState s = this[animation];
         if (s == null) return false;
-        foreach (AnimationState o in states)
-        {
-            if (o != s) Halt(o);
-        }
-        if (!s.playing) s.time = s.speed < 0 ? s.length : 0f;
+        states.FindAll(o => o != s).ForEach(Halt);
+        s.time = s.playing ? s.time : s.speed < 0 ? s.length : 0f;
         s.enabled = true;
         s.weight = 1f;
         return true;
     }
-    public void CrossFade(string animation) => Play(animation);
-    public void CrossFade(string animation, float fadeLength) => Play(animation);
+    public void CrossFade(string animation, float fadeLength = 0.3f) => Play(animation);
     public void Stop() => states.ForEach(Halt);
-    public void Stop(string name)
-    {
-        AnimationState s = this[name];
-        if (s != null) Halt(s);
-    }
-    static void Halt(AnimationState s)
-    {
-        s.enabled = false;
-        s.time = 0f;
-    }
+    public void Stop(string name) => states.FindAll(s => s.name == name).ForEach(Halt);
+    static void Halt(AnimationState s) => (s.enabled, s.time) = (false, 0f);
     public void Rewind() => states.ForEach(s => s.time = 0f);
-    public void Rewind(string name)
-    {
-        AnimationState s = this[name];
-        if (s != null) s.time = 0f;
-    }
+    public void Rewind(string name) => states.FindAll(s => s.name == name).ForEach(s => s.time = 0f);
     public void Sample() { }
     public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
-    internal void Advance(float dt)
-    {
-        foreach (AnimationState s in states)
-        {
-            if (s.enabled) s.Advance(dt);
-        }
-    }
+    internal void Advance(float dt) => states.FindAll(s => s.enabled).ForEach(s => s.Advance(dt));
     internal override void CopyFrom(Component src, Dictionary<object, object> map)
     {
         base.CopyFrom(src, map);
@@ -213,27 +152,18 @@ public sealed class AudioClip : Object
 {
     public float length { get; set; }
     public AudioClip() { }
-    public AudioClip(string name, float length = 0f)
-    {
-        this.name = name;
-        this.length = length;
-    }
+    public AudioClip(string name, float length = 0f) => (this.name, this.length) = (name, length);
 }
 
 public sealed class AudioSource : Behaviour
 {
     public AudioClip clip;
-    public float volume = 1f, pitch = 1f, time;
+    public float volume = 1f, pitch = 1f;
     public bool loop, mute, playOnAwake = true;
-    bool playing;
-    public bool isPlaying => playing;
-    public void Play() => playing = (object)clip != null;
-    public void Play(ulong delay) => Play();
-    public void Stop() => playing = false;
-    public void Pause() => playing = false;
-    public void PlayOneShot(AudioClip clip) { }
-    public void PlayOneShot(AudioClip clip, float volumeScale) { }
-    public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+    public bool isPlaying { get; private set; }
+    public void Play() => isPlaying = (object)clip != null;
+    public void Stop() => isPlaying = false;
+    public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 }
 
 public struct Touch
@@ -241,20 +171,17 @@ public struct Touch
     public int fingerId { get; set; }
     public Vector2 position { get; set; }
     public Vector2 deltaPosition { get; set; }
-    public float deltaTime { get; set; }
     public int tapCount { get; set; }
     public TouchPhase phase { get; set; }
 }
 
+// Set by the host: touches stay until changed; a key press shows in GetKeyDown for the next frame.
 public static class Input
 {
-    static readonly HashSet<KeyCode> held = new(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-    static readonly HashSet<KeyCode> nextDown = new(), nextUp = new HashSet<KeyCode>();
+    static readonly HashSet<KeyCode> held = new(), down = new(), up = new(), nextDown = new(), nextUp = new();
     static Touch[] current = new Touch[0];
-
     public static Vector3 acceleration { get; set; }
     public static Vector3 mousePosition { get; set; }
-    public static bool multiTouchEnabled { get; set; } = true;
     public static int touchCount => current.Length;
     public static Touch[] touches => (Touch[])current.Clone();
     public static Touch GetTouch(int index) => current[index];
@@ -264,26 +191,20 @@ public static class Input
     public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
     public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
     public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-    public static bool anyKey => held.Count > 0;
-    public static bool anyKeyDown => down.Count > 0;
-
-    /// <summary>Host: the touches seen from the next frame on, until changed.</summary>
-    public static void SetTouches(params Touch[] touches) => current = touches == null ? new Touch[0] : (Touch[])touches.Clone();
+    public static void SetTouches(params Touch[] touches) => current = (Touch[])(touches ?? new Touch[0]).Clone();
     public static void SetAcceleration(Vector3 a) => acceleration = a;
-    /// <summary>Host: presses or releases a key; GetKeyDown/GetKeyUp see it during the next frame.</summary>
     public static void SetKey(KeyCode key, bool pressed)
     {
-        if (pressed && held.Add(key)) nextDown.Add(key);
-        if (!pressed && held.Remove(key)) nextUp.Add(key);
+        if (pressed ? held.Add(key) : held.Remove(key)) (pressed ? nextDown : nextUp).Add(key);
     }
     public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
     internal static void BeginFrame()
     {
         down.Clear();
-        down.UnionWith(nextDown);
-        nextDown.Clear();
         up.Clear();
+        down.UnionWith(nextDown);
         up.UnionWith(nextUp);
+        nextDown.Clear();
         nextUp.Clear();
     }
     internal static void Reset()
@@ -302,7 +223,6 @@ public static class Screen
     public static int width { get; set; } = 960;
     public static int height { get; set; } = 640;
     public static float dpi { get; set; } = 160;
-    public static int sleepTimeout { get; set; }
 }
 
 public static class Application
@@ -312,7 +232,6 @@ public static class Application
     public static bool isEditor => false;
     public static bool isPlaying => true;
     public static int targetFrameRate { get; set; } = -1;
-    public static bool runInBackground { get; set; }
     public static void LoadLevel(int index) => Engine.LoadLevel(index);
     public static void Quit() => Engine.QuitRequested = true;
 }
@@ -322,40 +241,27 @@ public sealed class TextAsset : Object
     public string text { get; }
     public byte[] bytes { get; }
     public TextAsset(string text) : this(text, System.Text.Encoding.UTF8.GetBytes(text)) { }
-    internal TextAsset(string text, byte[] bytes)
-    {
-        this.text = text;
-        this.bytes = bytes;
-    }
+    internal TextAsset(string text, byte[] bytes) => (this.text, this.bytes) = (text, bytes);
     public override string ToString() => text;
 }
 
 public static class Resources
 {
-    internal static Dictionary<string, Object> cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
     public static Object Load(string path) => Engine.LoadResource(path);
     public static T Load<T>(string path) where T : Object => Load(path) as T;
-    public static Object Load(string path, Type type)
-    {
-        Object o = Load(path);
-        return o != null && type.IsInstanceOfType(o) ? o : null;
-    }
-    public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+    public static AsyncOperation UnloadUnusedAssets() => new();
 }
 
 public static class Debug
 {
     public static bool isDebugBuild => false;
-    static string Text(object m) => m == null ? "Null" : m.ToString();
-    public static void Log(object message) => Console.Out.WriteLine(Text(message));
+    public static void Log(object message) => Console.Out.WriteLine(message ?? "Null");
     public static void Log(object message, Object context) => Log(message);
-    public static void LogWarning(object message) => Console.Out.WriteLine("[Warning] " + Text(message));
+    public static void LogWarning(object message) => Log("[Warning] " + (message ?? "Null"));
     public static void LogWarning(object message, Object context) => LogWarning(message);
-    public static void LogError(object message) => Console.Out.WriteLine("[Error] " + Text(message));
+    public static void LogError(object message) => Log("[Error] " + (message ?? "Null"));
     public static void LogError(object message, Object context) => LogError(message);
-    public static void LogException(Exception e) => Console.Out.WriteLine("[Error] " + e.GetType().Name + ": " + e.Message);
-    public static void DrawLine(Vector3 start, Vector3 end) { }
-    public static void Break() { }
+    public static void LogException(Exception e) => LogError(e.GetType().Name + ": " + e.Message);
 }
 
 public static class SystemInfo
@@ -363,8 +269,6 @@ public static class SystemInfo
     public static int systemMemorySize { get; set; } = 1024;
     public static int graphicsMemorySize { get; set; } = 256;
     public static string deviceModel { get; set; } = "StandIn";
-    public static string deviceUniqueIdentifier { get; set; } = "0";
-    public static string operatingSystem { get; set; } = "Android OS";
 }
 
 public static class QualitySettings
@@ -375,9 +279,9 @@ public static class QualitySettings
 
 public sealed class Shader : Object
 {
-    internal static Dictionary<string, float> globals = new Dictionary<string, float>();
+    internal static Dictionary<string, float> globals = new();
     public static void SetGlobalFloat(string propertyName, float value) => globals[propertyName] = value;
-    public static float GetGlobalFloat(string propertyName) => globals.TryGetValue(propertyName, out float v) ? v : 0f;
+    public static float GetGlobalFloat(string propertyName) => globals.GetValueOrDefault(propertyName);
 }
 
 public struct LayerMask
@@ -385,20 +289,20 @@ public struct LayerMask
     static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Invincible" };
     public int value;
     public static implicit operator int(LayerMask m) => m.value;
-    public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
     public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
 }
 
+// In memory only.
 public static class PlayerPrefs
 {
-    static readonly Dictionary<string, object> data = new Dictionary<string, object>();
+    static readonly Dictionary<string, object> data = new();
     public static void SetInt(string key, int value) => data[key] = value;
     public static void SetFloat(string key, float value) => data[key] = value;
     public static void SetString(string key, string value) => data[key] = value;
-    public static int GetInt(string key, int defaultValue = 0) => data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0f) => data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-    public static string GetString(string key, string defaultValue = "") => data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+    public static int GetInt(string key, int defaultValue = 0) => data.GetValueOrDefault(key) is int i ? i : defaultValue;
+    public static float GetFloat(string key, float defaultValue = 0f) => data.GetValueOrDefault(key) is float f ? f : defaultValue;
+    public static string GetString(string key, string defaultValue = "") => data.GetValueOrDefault(key) is string s ? s : defaultValue;
     public static bool HasKey(string key) => data.ContainsKey(key);
     public static void DeleteKey(string key) => data.Remove(key);
     public static void DeleteAll() => data.Clear();

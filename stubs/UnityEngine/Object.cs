@@ -11,19 +11,11 @@ public class Object
     internal int id = ++Engine.nextId;
     internal bool destroyed;
     string m_name = "";
-
     public virtual string name { get => m_name; set => m_name = value; }
     public int GetInstanceID() => id;
     internal virtual bool Alive => !destroyed;
-
-    public static bool operator ==(Object a, Object b)
-    {
-        bool an = (object)a == null, bn = (object)b == null;
-        if (an && bn) return true;
-        if (an) return !b.Alive;
-        if (bn) return !a.Alive;
-        return ReferenceEquals(a, b);
-    }
+    // A destroyed object equals null, like Unity's.
+    public static bool operator ==(Object a, Object b) => (object)a == null ? (object)b == null || !b.Alive : (object)b == null ? !a.Alive : ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
     public static implicit operator bool(Object o) => (object)o != null && o.Alive;
     public override bool Equals(object other) => (other == null || other is Object) && this == (other as Object);
@@ -37,28 +29,23 @@ public class Object
     public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
     public static void DontDestroyOnLoad(Object target)
     {
-        GameObject g = target as GameObject ?? (target as Component)?.gameObject;
+        GameObject g = target as GameObject ?? (target as Component)?.go;
         if ((object)g != null) g.keep = true;
     }
     public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-    public static Object FindObjectOfType(Type t)
-    {
-        Object[] all = Engine.Find(t, true);
-        return all.Length > 0 ? all[0] : null;
-    }
-    public static Object[] FindObjectsOfType(Type t) => Engine.Find(t, false);
+    public static Object FindObjectOfType(Type t) => Array.Find(Engine.Find(t), o => true);
+    public static Object[] FindObjectsOfType(Type t) => Engine.Find(t);
 }
 
 public class Component : Object
 {
     internal GameObject go;
     internal bool awoken;
-
     public GameObject gameObject => go;
     public Transform transform => go?.tr;
     internal override bool Alive => !destroyed && (object)go != null;
-    public override string name { get => (object)go != null ? go.name : base.name; set { if ((object)go != null) go.name = value; } }
+    public override string name { get => go?.name ?? base.name; set => go.name = value; }
     public string tag { get => go.tag; set => go.tag = value; }
     public bool CompareTag(string t) => go.tag == t;
     public Camera camera => GetComponent<Camera>();
@@ -75,8 +62,7 @@ public class Component : Object
     public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
     public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
     public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, null, options);
-
-    // Copies this component's own state from the original during Instantiate.
+    // Instantiate: copies the original's state into this new instance.
     internal virtual void CopyFrom(Component src, Dictionary<object, object> map) => Engine.CopyFields(src, this, map);
 }
 
@@ -105,45 +91,24 @@ public class MonoBehaviour : Behaviour
 {
     internal bool started;
     internal List<Coroutine> routines = new();
-
     public static void print(object message) => Debug.Log(message);
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine, null);
     public Coroutine StartCoroutine(string methodName, object value = null)
     {
-        MethodInfo m = null;
-        for (Type t = GetType(); t != null && m == null; t = t.BaseType)
+        for (Type t = GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
         {
-            foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (mi.Name == methodName && typeof(IEnumerator).IsAssignableFrom(mi.ReturnType) && mi.GetParameters().Length == (value == null ? 0 : 1)) m = mi;
-            }
+            MethodInfo m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                x => x.Name == methodName && x.ReturnType == typeof(IEnumerator) && x.GetParameters().Length == (value == null ? 0 : 1));
+            if (m != null) return Engine.StartCo(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
         }
-        if (m == null)
-        {
-            Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-            return null;
-        }
-        return Engine.StartCo(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
+        Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+        return null;
     }
-    public void StopCoroutine(string methodName)
-    {
-        foreach (Coroutine c in routines.ToArray())
-        {
-            if (c.methodName == methodName) c.Stop();
-        }
-    }
-    public void StopCoroutine(IEnumerator routine)
-    {
-        foreach (Coroutine c in routines.ToArray())
-        {
-            if (c.routine == routine) c.Stop();
-        }
-    }
+    // Like Unity, stops only the coroutines that were started by this name.
+    public void StopCoroutine(string methodName) => routines.FindAll(c => c.methodName == methodName).ForEach(c => c.Stop());
+    public void StopCoroutine(IEnumerator routine) => routines.FindAll(c => c.routine == routine).ForEach(c => c.Stop());
     public void StopCoroutine(Coroutine routine) => routine?.Stop();
-    public void StopAllCoroutines()
-    {
-        foreach (Coroutine c in routines.ToArray()) c.Stop();
-    }
+    public void StopAllCoroutines() => Array.ForEach(routines.ToArray(), c => c.Stop());
     public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
     public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
     public void CancelInvoke() => Engine.CancelInvoke(this, null);
@@ -162,23 +127,23 @@ public sealed class GameObject : Object
     public GameObject(string name)
     {
         this.name = name;
-        tr = new Transform();
-        tr.go = this;
+        tr = new Transform { go = this };
         components.Add(tr);
-        Engine.AddObject(this);
+        Engine.objects.Add(this);
     }
     public GameObject(string name, params Type[] components) : this(name)
     {
         foreach (Type t in components) AddComponent(t);
     }
-
-    internal bool IsLive => !destroyed && !asset;
+    // A child of a prefab is part of the prefab.
+    internal bool IsLive => !destroyed && !asset && ((object)tr.par == null || tr.par.go.IsLive);
     public string tag { get; set; } = "Untagged";
     public int layer { get; set; }
     public Transform transform => tr;
     public GameObject gameObject => this;
     public bool activeSelf => m_active;
     public bool activeInHierarchy => m_active && ((object)tr.par == null || tr.par.go.activeInHierarchy);
+    // Unity 3 API: reads and sets activeSelf only.
     public bool active { get => m_active; set => SetActive(value); }
     public bool CompareTag(string t) => tag == t;
     public void SetActive(bool value)
@@ -189,13 +154,8 @@ public sealed class GameObject : Object
     }
     public void SetActiveRecursively(bool state)
     {
-        SetFlags(this, state);
+        foreach (GameObject g in Engine.Tree(this)) g.m_active = state;
         Engine.SyncTree(this);
-    }
-    static void SetFlags(GameObject g, bool state)
-    {
-        g.m_active = state;
-        foreach (Transform c in g.tr.children) SetFlags(c.go, state);
     }
 
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -216,53 +176,21 @@ public sealed class GameObject : Object
         Engine.SyncComp(c);
         return c;
     }
-    public T GetComponent<T>() where T : Component
-    {
-        foreach (Component c in components)
-        {
-            if (c is T t && !c.destroyed) return t;
-        }
-        return null;
-    }
-    public Component GetComponent(Type type)
-    {
-        foreach (Component c in components)
-        {
-            if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-        }
-        return null;
-    }
-    public T[] GetComponents<T>() where T : Component
-    {
-        List<T> l = new();
-        foreach (Component c in components)
-        {
-            if (c is T t && !c.destroyed) l.Add(t);
-        }
-        return l.ToArray();
-    }
-    public T GetComponentInChildren<T>() where T : Component
-    {
-        T[] all = GetComponentsInChildren<T>(false);
-        return all.Length > 0 ? all[0] : null;
-    }
+    public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
+    public Component GetComponent(Type type) => components.Find(c => type.IsInstanceOfType(c) && !c.destroyed);
+    public T[] GetComponents<T>() where T : Component => components.FindAll(c => c is T && !c.destroyed).ConvertAll(c => (T)c).ToArray();
+    public T GetComponentInChildren<T>() where T : Component => Array.Find(GetComponentsInChildren<T>(), c => true);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
     {
         List<T> l = new();
-        Collect(this, includeInactive, l);
+        foreach (GameObject g in Engine.Tree(this, !includeInactive)) l.AddRange(g.GetComponents<T>());
         return l.ToArray();
     }
-    static void Collect<T>(GameObject g, bool all, List<T> l) where T : Component
-    {
-        if (!all && !g.activeInHierarchy) return;
-        l.AddRange(g.GetComponents<T>());
-        foreach (Transform c in g.tr.children) Collect(c.go, all, l);
-    }
 
+    // Messages reach every script of an active object, disabled ones too, like Unity's.
     public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
     {
-        if (!IsLive || !activeInHierarchy) return;
-        if (!Engine.Broadcast(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+        if (IsLive && activeInHierarchy && !Engine.Broadcast(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
         {
             Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
@@ -270,47 +198,25 @@ public sealed class GameObject : Object
     public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
     public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
     {
-        if (!IsLive || !activeInHierarchy) return;
-        if (!BroadcastTree(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-        {
-            Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
+        bool found = false;
+        if (!IsLive) return;
+        foreach (GameObject g in Engine.Tree(this, true)) found |= Engine.Broadcast(g, methodName, value);
+        if (!found && activeInHierarchy && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
     }
     public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-    static bool BroadcastTree(GameObject g, string m, object v)
-    {
-        if (!g.activeInHierarchy) return false;
-        bool found = Engine.Broadcast(g, m, v);
-        foreach (Transform c in g.tr.children.ToArray()) found |= BroadcastTree(c.go, m, v);
-        return found;
-    }
 
     public static GameObject Find(string name)
     {
-        if (name.Contains("/"))
-        {
-            string[] p = name.TrimStart('/').Split(new[] { '/' }, 2);
-            foreach (GameObject g in Engine.objects)
-            {
-                if (g.IsLive && (object)g.tr.par == null && g.name == p[0])
-                {
-                    Transform t = p.Length > 1 ? g.tr.Find(p[1]) : g.tr;
-                    if (t != null && t.go.activeInHierarchy) return t.go;
-                }
-            }
-            return null;
-        }
         foreach (GameObject g in Engine.objects)
         {
-            if (g.IsLive && g.name == name && g.activeInHierarchy) return g;
+            if (!g.IsLive || !g.activeInHierarchy) continue;
+            if (g.name == name) return g;
+            string[] p = name.TrimStart('/').Split('/', 2);
+            if (p.Length == 2 && (object)g.tr.par == null && g.name == p[0] && g.tr.Find(p[1]) is Transform t && t.go.activeInHierarchy) return t.go;
         }
         return null;
     }
-    public static GameObject FindGameObjectWithTag(string tag)
-    {
-        GameObject[] all = FindGameObjectsWithTag(tag);
-        return all.Length > 0 ? all[0] : null;
-    }
+    public static GameObject FindGameObjectWithTag(string tag) => Array.Find(FindGameObjectsWithTag(tag), g => true);
     public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
     public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.FindAll(g => g.IsLive && g.tag == tag && g.activeInHierarchy).ToArray();
 }
@@ -331,20 +237,19 @@ public class Transform : Component, IEnumerable
     public Vector3 position { get => (object)par == null ? lp : par.TransformPoint(lp); set => lp = (object)par == null ? value : par.InverseTransformPoint(value); }
     public Quaternion rotation { get => (object)par == null ? lr : par.rotation * lr; set => lr = (object)par == null ? value : Quaternion.Inverse(par.rotation) * value; }
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-    public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+    public Vector3 forward => rotation * Vector3.forward;
     public Vector3 right => rotation * Vector3.right;
     public Vector3 up => rotation * Vector3.up;
-
     public Transform parent { get => par; set => SetParent(value, true); }
     public Transform root => (object)par == null ? this : par.root;
     public void SetParent(Transform p, bool worldPositionStays = true)
     {
-        if (!p) p = null;
-        if (ReferenceEquals(p, par)) return;
+        p = p ? p : null;
         for (Transform t = p; (object)t != null; t = t.par)
         {
             if (ReferenceEquals(t, this)) return;
         }
+        if (ReferenceEquals(p, par)) return;
         Vector3 wp = position, ws = lossyScale;
         Quaternion wr = rotation;
         par?.children.Remove(this);
@@ -358,51 +263,30 @@ public class Transform : Component, IEnumerable
         }
         Engine.SyncTree(go);
     }
-    public bool IsChildOf(Transform p)
-    {
-        for (Transform t = this; (object)t != null; t = t.par)
-        {
-            if (ReferenceEquals(t, p)) return true;
-        }
-        return false;
-    }
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
+    // A direct child by name; "a/b" walks down.
     public Transform Find(string name)
     {
         Transform t = this;
-        foreach (string part in name.Split('/'))
-        {
-            t = t.children.Find(c => c.go.name == part);
-            if ((object)t == null) return null;
-        }
+        foreach (string part in name.Split('/')) t = t?.children.Find(c => c.go.name == part);
         return t;
     }
-    public Transform FindChild(string name) => Find(name);
     public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-
     public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Apply(Quaternion.Euler(eulers), relativeTo);
     public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Apply(Quaternion.Euler(x, y, z), relativeTo);
     public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Apply(Quaternion.AngleAxis(angle, axis), relativeTo);
     public void RotateAroundLocal(Vector3 axis, float angle) => Apply(Quaternion.AngleAxis(angle, axis), Space.Self);
-    public void RotateAround(Vector3 point, Vector3 axis, float angle)
-    {
-        Quaternion q = Quaternion.AngleAxis(angle, axis);
-        position = point + q * (position - point);
-        rotation = q * rotation;
-    }
     void Apply(Quaternion q, Space s)
     {
         if (s == Space.Self) lr = lr * q;
         else rotation = q * rotation;
     }
-    public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? TransformDirection(t) : t;
-    public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
+    public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? rotation * t : t;
     public void LookAt(Vector3 target) => LookAt(target, Vector3.up);
     public void LookAt(Vector3 target, Vector3 worldUp)
     {
-        Vector3 d = target - position;
-        if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
+        if (target != position) rotation = Quaternion.LookRotation(target - position, worldUp);
     }
     public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
     public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
@@ -410,7 +294,6 @@ public class Transform : Component, IEnumerable
     public Vector3 InverseTransformPoint(Vector3 p) => Div(Quaternion.Inverse(rotation) * (p - position), lossyScale);
     public Vector3 TransformDirection(Vector3 d) => rotation * d;
     public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-    static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x != 0 ? a.x / b.x : a.x, b.y != 0 ? a.y / b.y : a.y, b.z != 0 ? a.z / b.z : a.z);
-
+    static Vector3 Div(Vector3 a, Vector3 b) => new(b.x != 0 ? a.x / b.x : a.x, b.y != 0 ? a.y / b.y : a.y, b.z != 0 ? a.z / b.z : a.z);
     internal override void CopyFrom(Component src, Dictionary<object, object> map) { }
 }
