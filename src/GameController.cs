@@ -615,7 +615,7 @@ public class GameController : MonoBehaviour
 	public void OnPlayerDie()
 	{
 		// Level 1 is the tutorial: death revives at once instead of showing the death UI.
-		if (GlobalData.SelectedLevelIndex == 1)
+		if (GlobalData.IsLevelOne())
 		{
 			Tutorial.instance.PlayerDie();
 			Revive();
@@ -649,7 +649,7 @@ public class GameController : MonoBehaviour
 
 		UIManager.instance.cameraFade.FadeToLight(1);
 
-		if (GlobalData.SelectedLevelIndex != 1)
+		if (!GlobalData.IsLevelOne())
 		{
 			GameItemManager.instance.Revive();
 		}

@@ -75,7 +75,7 @@ public class GameItemManager : MonoBehaviour
 	{
 		TryAddObj();
 
-		if (GlobalData.SelectedLevelIndex != 1)
+		if (!GlobalData.IsLevelOne())
 		{
 			TryRemoveObj();
 
