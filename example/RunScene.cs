@@ -240,6 +240,7 @@ public static partial class Scenes
             Fill(cd);
         }
         Fill(v.bulletCD).cdSprite.enabled = v.bulletCD.text.enabled = v.noAmmo.enabled = false;
+        BuildDrone(v, gim);
         v.progressBar.bar = v.progressBar.gameObject.AddComponent<UISprite>();
 
         ui.pauseWin = Fill(Win<PauseWin>(root, "pauseWin"));
@@ -301,6 +302,6 @@ public static partial class Scenes
                 sb.AppendFormat(CultureInfo.InvariantCulture, " {0}@{1:+0;-0;0}/{2:0}", go.name.Replace("(Clone)", ""), go.transform.position.x / pc.laneWidth, dz);
             }
         }
-        return sb.Append('\n').ToString();
+        return sb.Append('\n').Append(DroneLook()).ToString();
     }
 }

@@ -28,6 +28,7 @@ public class ShootItem : GameItem {
 	/// Hands the child back to the manager under the same index it was fetched with.
 	/// </summary>
 	public override void OnInvisible () {
+		base.OnInvisible();
 		GameItemManager.instance.DestoryShootObject((int)itemType,child);
 	}
 	
