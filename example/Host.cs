@@ -35,7 +35,8 @@ public static class Host
         Engine.RegisterScene(2, Scenes.BuildLoading);
         Scenes.Register();
         Application.LoadLevel(0);
-        Engine.Step(Frame);
+        // The level map sets its levels up a frame after it starts.
+        Engine.Run(2 * Frame, Frame);
     }
 
     public static string Command(string line)

@@ -23,7 +23,7 @@ public static partial class Scenes
 
     public static string Look()
     {
-        return MenuLook() + UpgradeLook() + RunLook();
+        return MenuLook() + UpgradeLook() + RunLook() + TutorialLook();
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ public class DataManager : MonoBehaviour
         helper = GetComponent<ReadingModeHelper>();
         runningModes = LoadAll("Run");
         flyModes = LoadAll("Fly");
-        beginMode = Load("Begin");
+        beginMode = Load(GlobalData.IsLevelOne() ? "Tutorial" : "Begin");
         shootMode = Load("Shoot");
         bridge = Load("Bridge");
         buildingFall = Load("BuildingFall");

@@ -615,7 +615,7 @@ public class GameController : MonoBehaviour
 	public void OnPlayerDie()
 	{
 		// Level 1 is the tutorial: death revives at once instead of showing the death UI.
-		if (GlobalData.IsLevelOne())
+		if (GlobalData.IsLevelOne() && !hasFinishedMission)
 		{
 			Tutorial.instance.PlayerDie();
 			Revive();

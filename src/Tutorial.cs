@@ -69,6 +69,7 @@ public class Tutorial : MonoBehaviour
     /// </summary>
     public IEnumerator Start()
     {
+        hasShoot = hasShootTarget1 = hasShootTarget2 = hasShootTarget3 = false;
         NGUITools.SetActive(Empty, true);
 
         NGUITools.SetActive(upShow, false);
