@@ -116,7 +116,9 @@ public static partial class Scenes
             Engine.RegisterPrefab("Model/Box_Silver", new GameObject("Box_Silver"));
             Engine.RegisterPrefab("Model/Box_Gold", new GameObject("Box_Gold"));
             Engine.RegisterPrefab("Model/Box_Black", new GameObject("Box_Black"));
-            tutorialPrefab = TutorialPrefab();
+            tutorialPrefab = new GameObject("Tutorial");
+            Fill(tutorialPrefab.AddComponent<Tutorial>());
+            Engine.MakePrefab(tutorialPrefab);
         });
     }
 

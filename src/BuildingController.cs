@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The buildings along the track: each section gets a row on both sides of the road every spacing
 /// units, from the pool of its BuildingType (buildingPrefabs is indexed by it; an empty slot gets
-/// none); rows behind the camera go back to their pools.
+/// none); rows behind the camera go back to their pools. A tall building section also gets the
+/// BuildingModeMgr's building at its start.
 /// </summary>
 public class BuildingController : MonoBehaviour
 {
@@ -35,6 +36,10 @@ public class BuildingController : MonoBehaviour
     public void ChangeMode(BuildingType type, float modeLength, Vector3 basePos, bool isFirst)
     {
         cameraTransform = CameraController.instance.mTransform;
+        if (type == BuildingType.HighBuilding)
+        {
+            BuildingModeMgr.instance.transform.position = basePos;
+        }
         ItemPool pool = (int)type < pools.Length ? pools[(int)type] : null;
         for (float z = 0; pool != null && z < modeLength; z += spacing)
         {

@@ -78,21 +78,31 @@ public class DataManager : MonoBehaviour
 
     /// <summary>
     /// The mode ids SceneManager lays out: levels up to 5 go through them in order (begin, or the
-    /// shoot section on level 5, then the running patterns); later levels and endless mode pick
-    /// at random among the running patterns and the bridge.
+    /// shoot section on level 5, then the running patterns, with the tall building second when a
+    /// mission asks for buildings); later levels and endless mode pick at random among the
+    /// running patterns, the bridge and the tall building, fly levels among the fly patterns.
     /// </summary>
     public int[] GetAvailableMode()
     {
-        if (GlobalData.startGameMode != GameMode.EndlessMode && GlobalData.SelectedLevelIndex <= 5)
+        bool fly = GlobalData.startGameMode == GameMode.FLy;
+        if (!fly && GlobalData.startGameMode != GameMode.EndlessMode && GlobalData.SelectedLevelIndex <= 5)
         {
-            return GlobalData.SelectedLevelIndex == 5 ? new int[] { 1002, 1, 1002, 2 } : new int[] { 1001, 1, 2, 3 };
+            MissionData d = CSVData.instance.missionData[GlobalData.SelectedLevelIndex - 1];
+            int b = (int)GameMissionID.SuccessBuilding;
+            return GlobalData.SelectedLevelIndex == 5 ? new int[] { 1002, 1, 1002, 2 }
+                : d.mission1 == b || d.mission2 == b || d.mission3 == b ? new int[] { 1001, 1, 120, 2 } : new int[] { 1001, 1, 2, 3 };
         }
-        int[] modes = new int[runningModes.Length + 1];
-        for (int i = 0; i < runningModes.Length; i++)
+        ItemPattern[] patterns = fly ? flyModes : runningModes;
+        int[] modes = new int[patterns.Length + (fly ? 0 : 2)];
+        for (int i = 0; i < patterns.Length; i++)
         {
-            modes[i] = i + 1;
+            modes[i] = fly ? 200 + i : i + 1;
         }
-        modes[runningModes.Length] = 100;
+        if (!fly)
+        {
+            modes[patterns.Length] = 100;
+            modes[patterns.Length + 1] = 120;
+        }
         return modes;
     }
 

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The player on its board: a state machine whose running state moves it along three lanes, and
-/// the revive, sprint, jump and trick entries that items, triggers and GameController call.
+/// The player on its board: a state machine whose running state moves it along three lanes (its
+/// building and fly states through the tall building and the air), and the revive, sprint, jump
+/// and trick entries that items, triggers and GameController call.
 /// </summary>
 public class PlayerController : MonoBehaviour
 {
@@ -15,6 +16,7 @@ public class PlayerController : MonoBehaviour
     public float laneWidth = 2;
     public float squatTime = 0.6f;
     public float invincibleTime = 2;
+    public float tiltSpeed = 8;
 
     internal FSMSystem fsm;
     internal PlayerAnimation playerAnimation;
@@ -49,6 +51,11 @@ public class PlayerController : MonoBehaviour
         fsm = new FSMSystem();
         fsm.AddState(new PlayerRunState(this));
         fsm.AddState(new PlayerBuildingState(this));
+        fsm.AddState(new PlayerFlyState(this));
+        if (GlobalData.startGameMode == GameMode.FLy)
+        {
+            fsm.SetCurrentState(StateID.Fly);
+        }
         playerAnimation.PlayAnimation(AnimationType.MoveForward);
     }
 
@@ -183,18 +190,42 @@ public class PlayerController : MonoBehaviour
     public bool MoveToBuilding(Vector3 target)
     {
         mTransform.position = Vector3.MoveTowards(mTransform.position, target, targetSpeed * Time.deltaTime);
+        lastYPos = mTransform.position.y;
         return mTransform.position == target;
     }
 
+    /// <summary>
+    /// x moved by the device's tilt, within max either side.
+    /// </summary>
+    internal float Tilt(float x, float max)
+    {
+        return Mathf.Clamp(x + GameController.instance.GetAccelerometerForce() * tiltSpeed * Time.deltaTime, -max, max);
+    }
+
+    /// <summary>
+    /// Down from the building's jump point as a jump falls, steered by the tilt over the lanes,
+    /// to the ground floor.
+    /// </summary>
     public void Fall()
     {
+        Vector3 pos = mTransform.position;
+        ySpeed -= 2 * jumpHeight / (jumpUpTime * jumpUpTime) * Time.deltaTime;
+        pos.y = lastYPos = Mathf.Max(pos.y + ySpeed * Time.deltaTime, BuildingModeMgr.instance.StartFloorHeight);
+        pos.x = Tilt(pos.x, laneWidth);
+        mTransform.position = pos;
     }
 
     public void FinishJumpDown()
     {
+        ySpeed = 0;
     }
 
+    /// <summary>
+    /// Back on the ground, running on in the lane nearest to where the fall ended.
+    /// </summary>
     public void FinishFloor()
     {
+        lane = Mathf.RoundToInt(mTransform.position.x / laneWidth);
+        inAir = isSquat = false;
     }
 }

@@ -124,6 +124,7 @@ public class PlayerState : MonoBehaviour
             case BoostType.SuperPower:
                 superFlyCnt++;
                 win.ShowSuperPower();
+                FlyModeManager.instance.SuperFly();
                 break;
             case BoostType.DoubleJump:
                 doubleJumpCnt++;

@@ -6,4 +6,5 @@ public enum StateID
     Rock,
     Sprint,
     Building,
+    Fly,
 }

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The special modes of scene 1, through the host: the tall building section, a fly level, the
+/// super power's flight.
+/// </summary>
+public class ModesTests
+{
+    static PlayerController Play(string command)
+    {
+        Host.Start();
+        Host.Command(command);
+        Host.Command("wait 3.5");
+        return GameController.instance.playerController;
+    }
+
+    static float[] HeightsAhead(PlayerController pc)
+    {
+        return Engine.Objects.FindAll(go => go.GetComponent<Coin>() != null && go.activeInHierarchy
+            && go.transform.position.z > pc.transform.position.z + 3).Select(go => go.transform.position.y).Distinct().ToArray();
+    }
+
+    [Fact]
+    public void ABuildingLevelGoesInUpOverTheRoofAndDownTheFallInStepOrderAndCountsIt()
+    {
+        PlayerController pc = Play("play 4");
+        pc.invincible = true;
+        Assert.True(Engine.RunUntil(() => pc.fsm.CurrentStateID == StateID.Building, 40));
+        Assert.InRange(pc.transform.position.z - BuildingModeMgr.instance.transform.position.z, 4, 6);
+        List<BuildingModeState> steps = new List<BuildingModeState>();
+        Engine.RunUntil(() =>
+        {
+            BuildingModeState s = BuildingModeMgr.instance.currentState;
+            if (steps.Count == 0 || steps[steps.Count - 1] != s)
+            {
+                steps.Add(s);
+                if (s == BuildingModeState.BuildingTop)
+                {
+                    Assert.Equal(62, pc.transform.position.y);
+                    Assert.Equal(new[] { 62f }, HeightsAhead(pc));
+                }
+                if (s == BuildingModeState.JumpDown)
+                {
+                    pc.invincible = false;
+                    Host.Command("tilt 0.3");
+                }
+            }
+            return pc.fsm.CurrentStateID == StateID.Rock;
+        }, 40);
+        Assert.Equal((BuildingModeState[])Enum.GetValues(typeof(BuildingModeState)), steps.ToArray());
+        Assert.Equal(1, pc.playerState.buildingCnt);
+        Assert.True(GameController.instance.IsMissionFinished(1));
+        Assert.Equal(0, pc.transform.position.y);
+        Assert.Equal(1, pc.lane);
+        Host.Command("wait 2");
+        Assert.True(GameController.instance.hasStart);
+        Assert.Contains(HeightsAhead(pc), y => y < 1);
+    }
+
+    [Fact]
+    public void AFlyLevelStartsInThePlaneAtItemHeightSteersByTiltAndKeepsItsSpeed()
+    {
+        PlayerController pc = Play("play 9");
+        Transform propeller = PlaneController.instance.plane.Find("propeller");
+        Assert.Equal(StateID.Fly, pc.fsm.CurrentStateID);
+        Assert.Equal(GameMode.FLy, GlobalData.currentGameMode);
+        Assert.Equal(pc.transform, PlaneController.instance.plane.parent);
+        Assert.False(pc.pet.gameObject.activeSelf);
+        Assert.Equal(20, pc.transform.position.y);
+        Assert.Equal(new[] { 20f }, HeightsAhead(pc));
+        Quaternion turn = propeller.rotation;
+        Host.Command("tilt -0.3");
+        Host.Command("wait 1");
+        Assert.NotEqual(turn, propeller.rotation);
+        Assert.Equal(-4.4f, pc.transform.position.x, 3);
+        Host.Command("tilt 0.05");
+        Host.Command("wait 0.5");
+        Assert.InRange(pc.transform.position.x, -4.3f, -4f);
+        float z = pc.transform.position.z;
+        Host.Command("wait 31");
+        Assert.Equal(8.5f, pc.gameSpeed);
+        Assert.InRange(pc.transform.position.z - z, 8.5f * 31 - 0.5f, 8.5f * 31 + 0.5f);
+        Assert.True(pc.playerState.coin > 0);
+    }
+
+    [Fact]
+    public void TheSuperPowerFliesOverItsItemsForFlyTimeAndLandsBackRunning()
+    {
+        PlayerController pc = Play("play 2");
+        Host.Command("swipe left");
+        Assert.True(Engine.RunUntil(() => pc.playerState.superFlyCnt == 1, 15));
+        Assert.Equal(GameMode.FLy, GlobalData.currentGameMode);
+        Assert.True(PlaneController.instance.plane.gameObject.activeInHierarchy);
+        Assert.True(Engine.RunUntil(() => pc.transform.position.y == 20, 2));
+        Assert.Equal(StateID.Fly, pc.fsm.CurrentStateID);
+        Assert.Equal(new[] { 20f }, HeightsAhead(pc));
+        float t = Time.time;
+        Assert.True(Engine.RunUntil(() => pc.fsm.CurrentStateID == StateID.Rock, 15));
+        Assert.InRange(Time.time - t, PlayerState.FlyTime, PlayerState.FlyTime + 2);
+        Assert.Equal(0, pc.transform.position.y);
+        Assert.False(PlaneController.instance.plane.gameObject.activeInHierarchy);
+        Assert.Equal(GameMode.Running, GlobalData.currentGameMode);
+        Host.Command("wait 1");
+        Assert.True(GameController.instance.hasStart);
+        Assert.Contains(HeightsAhead(pc), y => y < 1);
+    }
+
+    [Fact]
+    public void SectionsOfferTheBuildingToItsMissionAndToRandomLevelsAndFlyLevelsTheirPatterns()
+    {
+        Play("play 4");
+        Assert.Equal(new[] { 1001, 1, 120, 2 }, DataManager.instance.GetAvailableMode());
+        Play("play 3");
+        Assert.Equal(new[] { 1001, 1, 2, 3 }, DataManager.instance.GetAvailableMode());
+        Play("endless");
+        Assert.Equal(new[] { 1, 2, 3, 4, 100, 120 }, DataManager.instance.GetAvailableMode());
+        Play("play 9");
+        Assert.Equal(new[] { 200, 201 }, DataManager.instance.GetAvailableMode());
+    }
+}
