@@ -116,9 +116,7 @@ public static partial class Scenes
             Engine.RegisterPrefab("Model/Box_Silver", new GameObject("Box_Silver"));
             Engine.RegisterPrefab("Model/Box_Gold", new GameObject("Box_Gold"));
             Engine.RegisterPrefab("Model/Box_Black", new GameObject("Box_Black"));
-            tutorialPrefab = new GameObject("Tutorial");
-            Fill(tutorialPrefab.AddComponent<Tutorial>());
-            Engine.MakePrefab(tutorialPrefab);
+            tutorialPrefab = TutorialPrefab();
         });
     }
 
@@ -196,7 +194,7 @@ public static partial class Scenes
         som.target.gameObject.SetActive(false);
         gim.boom.SetActive(false);
         som.boom.SetActive(false);
-        Fill(Make("PlaneController").AddComponent<PlaneController>());
+        BuildModes();
 
         GameObject root = Make("UI Root");
         Make("UI Camera", root).AddComponent<UICamera>();
@@ -269,7 +267,7 @@ public static partial class Scenes
             Engine.Run(0.1f);
             return "";
         }
-        return null;
+        return ModesCommand(words);
     }
 
     static string RunLook()
@@ -302,6 +300,6 @@ public static partial class Scenes
                 sb.AppendFormat(CultureInfo.InvariantCulture, " {0}@{1:+0;-0;0}/{2:0}", go.name.Replace("(Clone)", ""), go.transform.position.x / pc.laneWidth, dz);
             }
         }
-        return sb.Append('\n').Append(DroneLook()).ToString();
+        return sb.Append('\n').Append(DroneLook()).Append(ModesLook()).ToString();
     }
 }
