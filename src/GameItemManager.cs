@@ -118,6 +118,7 @@ public class GameItemManager : MonoBehaviour
 		}
 
 		nextCheckRemovePos = -100;
+		hasSetRemovePos = false;
 		nextCheckAddPos = -100;
 
 		currentModeStartPos = startOffset;

@@ -102,12 +102,16 @@ public class PlayerController : MonoBehaviour
             mTransform.position = dieChangePos;
             lane = Mathf.RoundToInt(dieChangePos.x / laneWidth);
         }
-        Vector3 pos = mTransform.position;
-        pos.y = lastYPos;
-        mTransform.position = pos;
-        inAir = isSquat = false;
-        fsm.SetCurrentState(StateID.Rock);
-        playerAnimation.PlayAnimation(AnimationType.MoveForward);
+        // A hit in the building's fall goes on falling to the ground.
+        if (fsm.CurrentStateID != StateID.Building)
+        {
+            Vector3 pos = mTransform.position;
+            pos.y = lastYPos;
+            mTransform.position = pos;
+            inAir = isSquat = false;
+            fsm.SetCurrentState(StateID.Rock);
+            playerAnimation.PlayAnimation(AnimationType.MoveForward);
+        }
         invincible = true;
         CancelInvoke("EndInvincible");
         Invoke("EndInvincible", invincibleTime);

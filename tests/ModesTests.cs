@@ -62,6 +62,22 @@ public class ModesTests
     }
 
     [Fact]
+    public void AHitInTheFallOffersSaveMeAndTheRevivedPlayerFallsOnToTheGround()
+    {
+        PlayerController pc = Play("play 4");
+        pc.invincible = true;
+        Assert.True(Engine.RunUntil(() => BuildingModeMgr.instance.currentState == BuildingModeState.Fall, 60));
+        pc.invincible = false;
+        pc.OnMessage(MsgType.HitOb);
+        Assert.True(Engine.RunUntil(() => Host.Look().Contains("window saveMeWin"), 2));
+        Host.Command("click reviveBt");
+        Assert.True(Engine.RunUntil(() => pc.fsm.CurrentStateID == StateID.Rock, 20));
+        Assert.Equal(1, pc.playerState.buildingCnt);
+        Host.Command("wait 2");
+        Assert.Contains(HeightsAhead(pc), y => y < 1);
+    }
+
+    [Fact]
     public void AFlyLevelStartsInThePlaneAtItemHeightSteersByTiltAndKeepsItsSpeed()
     {
         PlayerController pc = Play("play 9");

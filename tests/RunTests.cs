@@ -104,6 +104,19 @@ public class RunTests
         Assert.Contains("PlayEndlessModeTime 1", log.ToString());
     }
 
+    [Fact]
+    public void TheFirstItemLaidAfterAClearIsNotRemovedAtOnce()
+    {
+        Play("endless");
+        ItemPattern p = DataManager.instance.runningModes[0];
+        Vector3 basePos = new Vector3(0, 0, CameraController.instance.mTransform.position.z + 20);
+        GameItemManager.instance.Clear();
+        GameItemManager.instance.ChangeMode(p, p.length, basePos, 1, true);
+        Engine.Step();
+        Vector3 first = p.itemArray[0].position + basePos;
+        Assert.Contains(Engine.Objects, go => go.activeInHierarchy && go.GetComponent<GameItem>() != null && go.transform.position == first);
+    }
+
     static void FinishAll(GameController gc)
     {
         PlayerState ps = gc.playerState;
