@@ -3,9 +3,8 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public Color color = Color.white;
-    public int depth;
-    public float alpha { get => color.a; set => color.a = Mathf.Clamp01(value); }
+    float mAlpha = 1f;
+    public float alpha { get => mAlpha; set => mAlpha = Mathf.Clamp01(value); }
 }
 
 public class UILabel : UIWidget
@@ -27,16 +26,10 @@ public class UITexture : UIWidget { }
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
-    public delegate void BoolDelegate(GameObject go, bool state);
-    public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
     public VoidDelegate onClick;
-    public BoolDelegate onPress;
-    public VectorDelegate onDrag;
 
     void OnClick() => onClick?.Invoke(gameObject);
-    void OnPress(bool isPressed) => onPress?.Invoke(gameObject, isPressed);
-    void OnDrag(Vector2 delta) => onDrag?.Invoke(gameObject, delta);
 
     public static UIEventListener Get(GameObject go) => go.GetComponent<UIEventListener>() ?? go.AddComponent<UIEventListener>();
 }
@@ -107,7 +100,6 @@ public static class NGUITools
 public class RealTime : MonoBehaviour
 {
     public static float time => Time.realtimeSinceStartup;
-    public static float deltaTime => Time.unscaledDeltaTime;
 }
 
 public class UIButtonMessage : MonoBehaviour

@@ -6,21 +6,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine;
 
 public class YieldInstruction { }
-public sealed class WaitForEndOfFrame : YieldInstruction { }
-public sealed class WaitForFixedUpdate : YieldInstruction { }
 public sealed class WaitForSeconds : YieldInstruction
 {
     internal float seconds;
     public WaitForSeconds(float seconds) => this.seconds = seconds;
-}
-public class AsyncOperation : YieldInstruction
-{
-    public bool isDone => true;
 }
 
 public sealed class Coroutine : YieldInstruction
@@ -74,11 +67,8 @@ public static class Time
     static float scale = 1f;
     public static float time => (float)Engine.time;
     public static float deltaTime { get; internal set; }
-    public static float unscaledDeltaTime { get; internal set; }
     public static float realtimeSinceStartup => (float)Engine.realtime;
-    public static float timeSinceLevelLoad => (float)(Engine.time - Engine.levelTime);
     public static int frameCount { get; internal set; }
-    public static float fixedDeltaTime { get; set; } = 0.02f;
     public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
 }
 
@@ -91,13 +81,12 @@ public static class Engine
         public MonoBehaviour owner;
         public string name;
         public double due;
-        public float repeat;
         public int frame;
         public bool dead;
     }
 
     internal static int nextId, defer, pendingLevel = -1;
-    internal static double time, realtime, levelTime;
+    internal static double time, realtime;
     internal static bool inFrame, dirty;
     internal static List<GameObject> objects = new();
     internal static List<Component> comps = new();
@@ -114,14 +103,9 @@ public static class Engine
 
     // Folder that Resources.Load reads text assets from.
     public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-    // Exceptions thrown by game code in messages and coroutines; like Unity they are logged and play goes on.
-    public static readonly List<Exception> Exceptions = new();
-    public static bool ThrowExceptions;
-    // Set by Application.Quit.
-    public static bool QuitRequested;
     // The live scene GameObjects in creation order, and those without a parent.
     public static List<GameObject> Objects => objects.FindAll(g => g.IsLive);
-    public static List<GameObject> Roots => objects.FindAll(g => g.IsLive && (object)g.tr.par == null);
+    internal static List<GameObject> Roots => objects.FindAll(g => g.IsLive && (object)g.tr.par == null);
 
     public static void Reset()
     {
@@ -136,13 +120,12 @@ public static class Engine
         scenes.Clear();
         prefabs.Clear();
         loaded.Clear();
-        Exceptions.Clear();
         pendingDestroy.Clear();
         defer = 0;
         pendingLevel = -1;
-        inFrame = dirty = QuitRequested = ThrowExceptions = false;
-        time = realtime = levelTime = 0;
-        Time.deltaTime = Time.unscaledDeltaTime = 0;
+        inFrame = dirty = false;
+        time = realtime = 0;
+        Time.deltaTime = 0;
         Time.frameCount = 0;
         Time.timeScale = 1f;
         Input.Reset();
@@ -151,7 +134,6 @@ public static class Engine
         Screen.dpi = 160;
         Application.loadedLevel = 0;
         Random.seed = 12345;
-        PlayerPrefs.DeleteAll();
         Shader.globals.Clear();
     }
     static void Kill(Object o)
@@ -200,10 +182,9 @@ public static class Engine
     }
 
     // One frame: Start, Update, coroutines, Invokes, LateUpdate, triggers, visibility, destroys, level load.
-    public static bool Step(float dt = 1f / 30f)
+    public static void Step(float dt = 1f / 30f)
     {
         Compact();
-        Time.unscaledDeltaTime = dt;
         Time.deltaTime = dt * Time.timeScale;
         time += Time.deltaTime;
         realtime += dt;
@@ -250,7 +231,6 @@ public static class Engine
         }
         if (pendingLevel >= 0) LoadNow(pendingLevel);
         Compact();
-        return !QuitRequested;
     }
     static void Phase(Component[] snap, string name)
     {
@@ -375,12 +355,11 @@ public static class Engine
         }
         return any;
     }
+    // Like Unity, an exception in game code is logged and play goes on.
     internal static void Report(Exception e)
     {
-        Exceptions.Add(e);
         Console.Out.WriteLine("[Exception] " + e.GetType().Name + ": " + e.Message);
         Console.Error.WriteLine(e);
-        if (ThrowExceptions) ExceptionDispatchInfo.Capture(e).Throw();
     }
 
     // ---- coroutines and Invoke ----
@@ -398,17 +377,15 @@ public static class Engine
         c.Step();
         return c;
     }
-    internal static void AddInvoke(MonoBehaviour mb, string name, float t, float repeat) => invokes.Add(new Invocation { owner = mb, name = name, due = time + t, repeat = repeat, frame = Time.frameCount });
+    internal static void AddInvoke(MonoBehaviour mb, string name, float t) => invokes.Add(new Invocation { owner = mb, name = name, due = time + t, frame = Time.frameCount });
     internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.FindAll(i => i.owner == mb && (name == null || i.name == name)).ForEach(i => i.dead = true);
-    internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Exists(i => !i.dead && i.owner == mb && (name == null || i.name == name));
     static void RunInvokes()
     {
         foreach (Invocation i in invokes.ToArray())
         {
             i.dead |= i.owner.destroyed;
             if (i.dead || i.frame >= Time.frameCount || time + 1e-5 < i.due) continue;
-            i.due += Math.Max(i.repeat, 0);
-            i.dead = i.repeat < 0;
+            i.dead = true;
             Send(i.owner, i.name, null, out bool found);
             if (!found) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
         }
@@ -543,7 +520,6 @@ public static class Engine
         }
         Roots.FindAll(g => !g.keep).ForEach(DestroyNow);
         Application.loadedLevel = index;
-        levelTime = time;
         Build(build);
     }
     // Resources.Load: a registered prefab, else a TextAsset from ResourcesPath/<path>.*
@@ -554,7 +530,7 @@ public static class Engine
         string[] files = Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
         Array.Sort(files, StringComparer.Ordinal);
         string f = Array.Find(files, x => !x.EndsWith(".meta") && string.Equals(Path.GetFileNameWithoutExtension(x), file, StringComparison.OrdinalIgnoreCase));
-        return f == null ? null : loaded[path] = new TextAsset(File.ReadAllText(f), File.ReadAllBytes(f)) { name = file };
+        return f == null ? null : loaded[path] = new TextAsset(File.ReadAllText(f)) { name = file };
     }
 
     // ---- Instantiate ----

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Vector2, Vector3, Quaternion, Mathf, Random and Color, with Unity's conventions (left-handed, degrees).
+// Stand-in for the Unity engine (UnityEngine): Vector2, Vector3, Quaternion, Mathf and Random, with Unity's conventions (left-handed, degrees).
 using System;
 using System.Globalization;
 
@@ -9,20 +9,12 @@ public struct Vector2
     public float x, y;
     public Vector2(float x, float y) => (this.x, this.y) = (x, y);
     public static Vector2 zero => new(0, 0);
-    public static Vector2 one => new(1, 1);
-    public static Vector2 up => new(0, 1);
-    public static Vector2 right => new(1, 0);
     public float sqrMagnitude => x * x + y * y;
     public float magnitude => (float)Math.Sqrt(x * x + y * y);
     public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-    public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-    public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => new(a.x * d, a.y * d);
     public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
     public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
     public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
@@ -37,38 +29,24 @@ public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
-    public Vector3(float x, float y) : this(x, y, 0) { }
     public static Vector3 zero => new(0, 0, 0);
     public static Vector3 one => new(1, 1, 1);
     public static Vector3 up => new(0, 1, 0);
-    public static Vector3 down => new(0, -1, 0);
     public static Vector3 left => new(-1, 0, 0);
     public static Vector3 right => new(1, 0, 0);
     public static Vector3 forward => new(0, 0, 1);
-    public static Vector3 back => new(0, 0, -1);
-    public float this[int i]
-    {
-        get => i == 0 ? x : i == 1 ? y : i == 2 ? z : throw new IndexOutOfRangeException("Invalid Vector3 index!");
-        set => _ = i == 0 ? x = value : i == 1 ? y = value : i == 2 ? z = value : throw new IndexOutOfRangeException("Invalid Vector3 index!");
-    }
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-    public Vector3 normalized => Normalize(this);
-    public void Normalize() => this = Normalize(this);
-    public static Vector3 Normalize(Vector3 v) => v.magnitude > 1e-5f ? v / v.magnitude : zero;
+    public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-    public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
-    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
     {
         Vector3 d = target - current;
         float m = d.magnitude;
         return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
     }
-    public static Vector3 ClampMagnitude(Vector3 v, float max) => v.sqrMagnitude > max * max ? v.normalized * max : v;
-    public static float Angle(Vector3 from, Vector3 to) => (float)Math.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
@@ -163,29 +141,6 @@ public struct Quaternion
         float n = Dot(q, q);
         return n > 0 ? new(-q.x / n, -q.y / n, -q.z / n, q.w / n) : identity;
     }
-    public static float Angle(Quaternion a, Quaternion b)
-    {
-        float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-        return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-    }
-    public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Mathf.Clamp01(t);
-        float s = Dot(a, b) < 0 ? -1f : 1f;
-        Quaternion q = new(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t, a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t);
-        float m = (float)Math.Sqrt(Dot(q, q));
-        return m < 1e-10f ? identity : new(q.x / m, q.y / m, q.z / m, q.w / m);
-    }
-    public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Mathf.Clamp01(t);
-        float d = Dot(a, b), s = d < 0 ? -1f : 1f;
-        d = Math.Abs(d);
-        if (d > 0.9995f) return Lerp(a, b, t);
-        double th = Math.Acos(d), sn = Math.Sin(th);
-        float wa = (float)(Math.Sin((1 - t) * th) / sn), wb = s * (float)(Math.Sin(t * th) / sn);
-        return new(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-    }
     public override bool Equals(object o) => o is Quaternion q && q.x == x && q.y == y && q.z == z && q.w == w;
     public override int GetHashCode() => HashCode.Combine(x, y, z, w);
     public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
@@ -193,63 +148,22 @@ public struct Quaternion
 
 public static class Mathf
 {
-    public const float PI = (float)Math.PI, Infinity = float.PositiveInfinity, NegativeInfinity = float.NegativeInfinity;
-    public const float Epsilon = float.Epsilon, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
+    public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
     public static float Abs(float f) => Math.Abs(f);
     public static int Abs(int i) => Math.Abs(i);
     public static float Min(float a, float b) => a < b ? a : b;
     public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
     public static int Max(int a, int b) => a > b ? a : b;
-    public static float Min(params float[] v) => v.Length == 0 ? 0 : System.Linq.Enumerable.Min(v);
-    public static float Max(params float[] v) => v.Length == 0 ? 0 : System.Linq.Enumerable.Max(v);
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
-    public static float LerpAngle(float a, float b, float t)
-    {
-        float d = Repeat(b - a, 360f);
-        return a + (d > 180f ? d - 360f : d) * Clamp01(t);
-    }
     public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
-    public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime) => SmoothDamp(current, target, ref velocity, smoothTime, Infinity, Time.deltaTime);
-    public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float maxSpeed) => SmoothDamp(current, target, ref velocity, smoothTime, maxSpeed, Time.deltaTime);
-    // Critically damped spring (Game Programming Gems 4, 1.10).
-    public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float maxSpeed, float dt)
-    {
-        if (dt <= 0) return current;
-        smoothTime = Max(0.0001f, smoothTime);
-        float omega = 2f / smoothTime, k = omega * dt, exp = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-        float change = Clamp(current - target, -maxSpeed * smoothTime, maxSpeed * smoothTime);
-        float temp = (velocity + omega * change) * dt, result = current - change + (change + temp) * exp;
-        velocity = (velocity - omega * temp) * exp;
-        if (target - current > 0f == result > target)
-        {
-            result = target;
-            velocity = 0f;
-        }
-        return result;
-    }
-    public static float Sin(float f) => (float)Math.Sin(f);
-    public static float Cos(float f) => (float)Math.Cos(f);
-    public static float Tan(float f) => (float)Math.Tan(f);
-    public static float Asin(float f) => (float)Math.Asin(f);
-    public static float Acos(float f) => (float)Math.Acos(f);
     public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-    public static float Sqrt(float f) => (float)Math.Sqrt(f);
-    public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-    public static float Sign(float f) => f >= 0f ? 1f : -1f;
-    public static float Floor(float f) => (float)Math.Floor(f);
-    public static float Ceil(float f) => (float)Math.Ceiling(f);
     public static float Round(float f) => (float)Math.Round(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     public static int RoundToInt(float f) => (int)Math.Round(f);
     public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-    public static float PingPong(float t, float length) => length - Math.Abs(Repeat(t, length * 2f) - length);
-    public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
 }
 
 public static class Random
@@ -258,26 +172,6 @@ public static class Random
     static int s;
     // Setting the seed restarts the sequence, for reproducible runs.
     public static int seed { get => s; set => rng = new System.Random(s = value); }
-    public static float value => (float)rng.NextDouble();
     public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-    public static Vector3 insideUnitSphere
-    {
-        get
-        {
-            Vector3 v;
-            do v = new(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-            while (v.sqrMagnitude > 1f);
-            return v;
-        }
-    }
-}
-
-public struct Color
-{
-    public float r, g, b, a;
-    public Color(float r, float g, float b, float a = 1f) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
-    public static Color white => new(1, 1, 1);
-    public static Color black => new(0, 0, 0);
-    public static Color clear => new(0, 0, 0, 0);
 }

@@ -12,7 +12,6 @@ public class Object
     internal bool destroyed;
     string m_name = "";
     public virtual string name { get => m_name; set => m_name = value; }
-    public int GetInstanceID() => id;
     internal virtual bool Alive => !destroyed;
     // A destroyed object equals null, like Unity's.
     public static bool operator ==(Object a, Object b) => (object)a == null ? (object)b == null || !b.Alive : (object)b == null ? !a.Alive : ReferenceEquals(a, b);
@@ -26,16 +25,14 @@ public class Object
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
     public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
     public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-    public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
     public static void DontDestroyOnLoad(Object target)
     {
         GameObject g = target as GameObject ?? (target as Component)?.go;
         if ((object)g != null) g.keep = true;
     }
     public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-    public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
     public static Object FindObjectOfType(Type t) => Array.Find(Engine.Find(t), o => true);
-    public static Object[] FindObjectsOfType(Type t) => Engine.Find(t);
+    public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(Engine.Find(typeof(T)), o => (T)o);
 }
 
 public class Component : Object
@@ -47,11 +44,9 @@ public class Component : Object
     internal override bool Alive => !destroyed && (object)go != null;
     public override string name { get => go?.name ?? base.name; set => go.name = value; }
     public string tag { get => go.tag; set => go.tag = value; }
-    public bool CompareTag(string t) => go.tag == t;
     public Camera camera => GetComponent<Camera>();
     public Animation animation => GetComponent<Animation>();
     public Renderer renderer => GetComponent<Renderer>();
-    public Collider collider => GetComponent<Collider>();
     public AudioSource audio => GetComponent<AudioSource>();
     public T GetComponent<T>() where T : Component => go.GetComponent<T>();
     public Component GetComponent(Type t) => go.GetComponent(t);
@@ -60,8 +55,6 @@ public class Component : Object
     public T[] GetComponents<T>() where T : Component => go.GetComponents<T>();
     public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
     public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
-    public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
-    public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, null, options);
     // Instantiate: copies the original's state into this new instance.
     internal virtual void CopyFrom(Component src, Dictionary<object, object> map) => Engine.CopyFields(src, this, map);
 }
@@ -79,7 +72,6 @@ public class Behaviour : Component
             Engine.SyncComp(this);
         }
     }
-    public bool isActiveAndEnabled => enabledSent;
     internal override void CopyFrom(Component src, Dictionary<object, object> map)
     {
         m_enabled = ((Behaviour)src).m_enabled;
@@ -91,7 +83,6 @@ public class MonoBehaviour : Behaviour
 {
     internal bool started;
     internal List<Coroutine> routines = new();
-    public static void print(object message) => Debug.Log(message);
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine, null);
     public Coroutine StartCoroutine(string methodName, object value = null)
     {
@@ -109,12 +100,9 @@ public class MonoBehaviour : Behaviour
     public void StopCoroutine(IEnumerator routine) => routines.FindAll(c => c.routine == routine).ForEach(c => c.Stop());
     public void StopCoroutine(Coroutine routine) => routine?.Stop();
     public void StopAllCoroutines() => Array.ForEach(routines.ToArray(), c => c.Stop());
-    public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
-    public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+    public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
     public void CancelInvoke() => Engine.CancelInvoke(this, null);
     public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-    public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-    public bool IsInvoking() => Engine.IsInvoking(this, null);
 }
 
 public sealed class GameObject : Object
@@ -145,7 +133,6 @@ public sealed class GameObject : Object
     public bool activeInHierarchy => m_active && ((object)tr.par == null || tr.par.go.activeInHierarchy);
     // Unity 3 API: reads and sets activeSelf only.
     public bool active { get => m_active; set => SetActive(value); }
-    public bool CompareTag(string t) => tag == t;
     public void SetActive(bool value)
     {
         if (m_active == value) return;
@@ -162,13 +149,6 @@ public sealed class GameObject : Object
     public Component AddComponent(Type t)
     {
         if (t == typeof(Transform)) return tr;
-        foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-        {
-            foreach (Type q in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-            {
-                if (q != null && GetComponent(q) == null) AddComponent(q);
-            }
-        }
         Component c = (Component)Activator.CreateInstance(t, true);
         c.go = this;
         components.Add(c);
@@ -196,14 +176,6 @@ public sealed class GameObject : Object
         }
     }
     public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-    public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-    {
-        bool found = false;
-        if (!IsLive) return;
-        foreach (GameObject g in Engine.Tree(this, true)) found |= Engine.Broadcast(g, methodName, value);
-        if (!found && activeInHierarchy && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-    }
-    public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 
     public static GameObject Find(string name)
     {
@@ -216,9 +188,7 @@ public sealed class GameObject : Object
         }
         return null;
     }
-    public static GameObject FindGameObjectWithTag(string tag) => Array.Find(FindGameObjectsWithTag(tag), g => true);
-    public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-    public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.FindAll(g => g.IsLive && g.tag == tag && g.activeInHierarchy).ToArray();
+    public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.Find(g => g.IsLive && g.tag == tag && g.activeInHierarchy);
 }
 
 public class Transform : Component, IEnumerable
@@ -237,11 +207,7 @@ public class Transform : Component, IEnumerable
     public Vector3 position { get => (object)par == null ? lp : par.TransformPoint(lp); set => lp = (object)par == null ? value : par.InverseTransformPoint(value); }
     public Quaternion rotation { get => (object)par == null ? lr : par.rotation * lr; set => lr = (object)par == null ? value : Quaternion.Inverse(par.rotation) * value; }
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-    public Vector3 forward => rotation * Vector3.forward;
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
     public Transform parent { get => par; set => SetParent(value, true); }
-    public Transform root => (object)par == null ? this : par.root;
     public void SetParent(Transform p, bool worldPositionStays = true)
     {
         p = p ? p : null;
@@ -264,7 +230,6 @@ public class Transform : Component, IEnumerable
         Engine.SyncTree(go);
     }
     public int childCount => children.Count;
-    public Transform GetChild(int index) => children[index];
     // A direct child by name; "a/b" walks down.
     public Transform Find(string name)
     {
@@ -274,7 +239,6 @@ public class Transform : Component, IEnumerable
     }
     public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Apply(Quaternion.Euler(eulers), relativeTo);
-    public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Apply(Quaternion.Euler(x, y, z), relativeTo);
     public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Apply(Quaternion.AngleAxis(angle, axis), relativeTo);
     public void RotateAroundLocal(Vector3 axis, float angle) => Apply(Quaternion.AngleAxis(angle, axis), Space.Self);
     void Apply(Quaternion q, Space s)
@@ -282,18 +246,9 @@ public class Transform : Component, IEnumerable
         if (s == Space.Self) lr = lr * q;
         else rotation = q * rotation;
     }
-    public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? rotation * t : t;
-    public void LookAt(Vector3 target) => LookAt(target, Vector3.up);
-    public void LookAt(Vector3 target, Vector3 worldUp)
-    {
-        if (target != position) rotation = Quaternion.LookRotation(target - position, worldUp);
-    }
-    public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
     public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
     public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
     public Vector3 InverseTransformPoint(Vector3 p) => Div(Quaternion.Inverse(rotation) * (p - position), lossyScale);
-    public Vector3 TransformDirection(Vector3 d) => rotation * d;
-    public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
     static Vector3 Div(Vector3 a, Vector3 b) => new(b.x != 0 ? a.x / b.x : a.x, b.y != 0 ? a.y / b.y : a.y, b.z != 0 ? a.z / b.z : a.z);
     internal override void CopyFrom(Component src, Dictionary<object, object> map) { }
 }
