@@ -44,5 +44,10 @@ public class DialogWin : WindowBase
             PlayerDataManager.instance.playerData.hasShowRate = true;
         }
         Hide();
+        // Yes to "not enough gems" goes to the shop; the window under it hears back when it closes.
+        if (yes && dialogType == DialogType.NoGem && UIManager.instance.shopWin != null)
+        {
+            UIManager.instance.ShowPopWin(UIManager.instance.shopWin);
+        }
     }
 }

@@ -111,6 +111,16 @@ public class DroneTests
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(15, pet.numHave);
         Assert.Equal(0, PlayerDataManager.instance.GemNum);
+        // Yes goes to the shop; time runs again and the purchase is retried once it closes.
+        UIManager.instance.gameWin.ShowBuyAmmoButton();
+        Host.Command("click buyAmmoBt");
+        Host.Command("click yesBt");
+        Assert.Equal(0.0001f, Time.timeScale);
+        Assert.Contains("window shopWin", Host.Look());
+        Host.Command("set gems 2");
+        Host.Command("click shopClose");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(20, pet.numHave);
     }
 
     [Fact]
