@@ -91,7 +91,7 @@ public static partial class Scenes
         map.AddComponent<MoveCamera>();
     }
 
-    static T Win<T>(GameObject root, string name) where T : WindowBase
+    static T Win<T>(GameObject root, string name) where T : Component
     {
         GameObject go = Make(name, root);
         go.SetActive(false);

@@ -13,6 +13,7 @@ public static partial class Scenes
         Engine.RegisterScene(0, BuildMenu);
         Engine.RegisterScene(1, BuildRun);
         RegisterMenuPrefabs();
+        RegisterUpgradePrefabs();
         RegisterRunPrefabs();
     }
 

@@ -18,13 +18,6 @@ public static partial class Scenes
         }
     }
 
-    static V View<V>(string name, Transform root) where V : WindowView
-    {
-        GameObject go = Make(name, root);
-        go.SetActive(false);
-        return go.AddComponent<V>();
-    }
-
     static GameObject Button(string name, GameObject parent)
     {
         GameObject go = Make(name, parent);
@@ -34,7 +27,7 @@ public static partial class Scenes
 
     static void UpgradeWindow<W, V>(string name, Transform root, BottomItemSign bar, UpgradeWin[] wins, int i) where W : UpgradeWin where V : UpgradeView
     {
-        V v = View<V>(name, root);
+        V v = Win<V>(root.gameObject, name);
         wins[i] = v.gameObject.AddComponent<W>();
         v.bottomBar = bar;
         v.upgradeBt = Button("upgradeBt", v.gameObject);
@@ -49,10 +42,6 @@ public static partial class Scenes
 
     public static void BuildUpgradeWindows(UIManager ui, Transform uiRoot)
     {
-        if (Resources.Load(previews[0]) == null)
-        {
-            RegisterUpgradePrefabs();
-        }
         GameObject cam = Make("UI3DLoader");
         cam.AddComponent<Camera>().enabled = false;
         cam.AddComponent<UICamera>().enabled = false;
@@ -85,7 +74,7 @@ public static partial class Scenes
         UpgradeWindow<CharacterWin, CharacterView>("characterWin", uiRoot, bar, wins, 0);
         ui.characterWin = (CharacterWin)wins[0];
 
-        BoxesView bv = View<BoxesView>("boxesWin", uiRoot);
+        BoxesView bv = Win<BoxesView>(uiRoot.gameObject, "boxesWin");
         for (int i = 0; i < 3; i++)
         {
             ChestItem c = Make("chest" + (i + 1), bv.gameObject).AddComponent<ChestItem>();
@@ -104,7 +93,7 @@ public static partial class Scenes
         ui.boxesWin.unlockSeconds = new[] { 3 * 3600, 8 * 3600, 24 * 3600 };
         ui.boxesWin.chestCoins = new[] { 100, 300, 1000 };
 
-        DailyMissionView dv = View<DailyMissionView>("dailyMissionWin", uiRoot);
+        DailyMissionView dv = Win<DailyMissionView>(uiRoot.gameObject, "dailyMissionWin");
         dv.getBt = Button("getBt", dv.gameObject);
         dv.closeBt = Button("closeBt", dv.gameObject);
         Fill(dv);
