@@ -93,7 +93,7 @@ public class CSVData : MonoBehaviour
             return new T[0];
         }
         string[] lines = asset.text.Replace("\r", "").Split('\n');
-        string[] header = lines[0].Split(',');
+        FieldInfo[] fields = Array.ConvertAll(lines[0].Split(','), h => typeof(T).GetField(h.Trim()));
         List<T> rows = new List<T>();
         for (int i = 1; i < lines.Length; i++)
         {
@@ -103,12 +103,11 @@ public class CSVData : MonoBehaviour
             }
             string[] cells = lines[i].Split(',');
             T row = new T();
-            for (int c = 0; c < header.Length && c < cells.Length; c++)
+            for (int c = 0; c < fields.Length && c < cells.Length; c++)
             {
-                FieldInfo f = typeof(T).GetField(header[c].Trim());
-                if (f != null)
+                if (fields[c] != null)
                 {
-                    f.SetValue(row, Parse(f.FieldType, cells[c].Trim()));
+                    fields[c].SetValue(row, Parse(fields[c].FieldType, cells[c].Trim()));
                 }
             }
             rows.Add(row);
