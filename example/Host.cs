@@ -34,9 +34,7 @@ public static class Host
         Engine.Reset();
         Engine.RegisterScene(2, Scenes.BuildLoading);
         Scenes.Register();
-        Application.LoadLevel(0);
-        // The level map sets its levels up a frame after it starts.
-        Engine.Run(2 * Frame, Frame);
+        Menu();
     }
 
     public static string Command(string line)
@@ -54,9 +52,9 @@ public static class Host
                 {
                     return "no active object " + words[1];
                 }
-                UICamera.Click(go);
+                bool reached = UICamera.Click(go);
                 Engine.Step(Frame);
-                return "";
+                return reached ? "" : "no camera reaches " + go.name;
             case "tap":
                 Touch(Vector2.zero);
                 return "";
@@ -74,11 +72,25 @@ public static class Host
             case "wait":
                 Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture), Frame);
                 return "";
+            case "back":
+                Input.SetKey(KeyCode.Escape, true);
+                Engine.Step(Frame);
+                Input.SetKey(KeyCode.Escape, false);
+                return "";
             case "look":
                 return Look();
             default:
                 return Scenes.Command(words) ?? "unknown command " + words[0];
         }
+    }
+
+    /// <summary>
+    /// Back to the menu scene; the level map sets its levels up a frame after it starts.
+    /// </summary>
+    public static void Menu()
+    {
+        Application.LoadLevel(0);
+        Engine.Run(2 * Frame, Frame);
     }
 
     /// <summary>

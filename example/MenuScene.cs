@@ -34,11 +34,12 @@ public static partial class Scenes
         GameObject camGo = Make("Main Camera");
         camGo.tag = "MainCamera";
         Camera cam = camGo.AddComponent<Camera>();
+        cam.cullingMask = ~(1 << UILayer);
         camGo.AddComponent<UICamera>();
         Make("UIScene").AddComponent<UIScene>().sceneMainCamera = cam;
 
         GameObject root = Make("UI Root");
-        Make("UI Camera", root).AddComponent<UICamera>();
+        MakeUICamera(root);
         UIManager ui = root.AddComponent<UIManager>();
         ui.tipLabel = Make("tip", root).AddComponent<UILabel>();
         ui.tipLabel.gameObject.SetActive(false);
@@ -89,6 +90,7 @@ public static partial class Scenes
             ten.Ten[i] = one;
         }
         map.AddComponent<MoveCamera>();
+        Layer(root, UILayer);
     }
 
     static T Win<T>(GameObject root, string name) where T : Component
@@ -121,8 +123,7 @@ public static partial class Scenes
     {
         if (w[0] == "menu")
         {
-            Application.LoadLevel(0);
-            Engine.Step(Host.Frame);
+            Host.Menu();
             return "";
         }
         PlayerDataManager pdm = PlayerDataManager.instance;
@@ -131,7 +132,8 @@ public static partial class Scenes
             return null;
         }
         PlayerData pd = pdm.playerData;
-        int n = int.Parse(w[w.Length - 1]);
+        double hours = double.Parse(w[w.Length - 1], CultureInfo.InvariantCulture);
+        int n = (int)hours;
         switch (w[1])
         {
             case "coins":
@@ -145,7 +147,7 @@ public static partial class Scenes
                 pd.levelStar[level - 1] = n;
                 if (n > 0)
                 {
-                    pd.nextLevel = Mathf.Min(MapLevels, Mathf.Max(pd.nextLevel, level + 1));
+                    pd.nextLevel = Mathf.Max(pd.nextLevel, level + 1);
                 }
                 break;
             case "chest":
@@ -156,7 +158,7 @@ public static partial class Scenes
                 AndroidController.loginDay = n;
                 break;
             case "enter":
-                pd.enterTick = DateTime.Now.AddHours(-n).Ticks;
+                pd.enterTick = DateTime.Now.AddHours(-hours).Ticks;
                 break;
             default:
                 return null;

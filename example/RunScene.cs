@@ -197,7 +197,7 @@ public static partial class Scenes
         BuildModes();
 
         GameObject root = Make("UI Root");
-        Make("UI Camera", root).AddComponent<UICamera>();
+        MakeUICamera(root);
         UIManager ui = root.AddComponent<UIManager>();
         ui.tipLabel = Make("tip", root).AddComponent<UILabel>();
         ui.tipLabel.gameObject.SetActive(false);
@@ -247,26 +247,25 @@ public static partial class Scenes
         ui.openBoxWin = Fill(Win<OpenBoxWin>(root, "openBoxWin"));
         ui.dialogWin = Fill(Win<DialogWin>(root, "dialogWin"));
         ui.shopWin = Plain<ShopWin>(root, "shopWin", "shopClose", null, null);
+        Layer(root, UILayer);
     }
 
     /// <summary>
-    /// play LEVEL and endless start a run as the menu's Play and endless buttons do.
+    /// play LEVEL and endless go back to the menu and click there as a player would: the level on
+    /// the map, then the mission window's Play; the main window's endless button.
     /// </summary>
     static string RunCommand(string[] words)
     {
         if (words[0] == "play" || words[0] == "endless")
         {
-            GlobalData.startGameMode = GameMode.EndlessMode;
-            if (words[0] == "play")
+            Host.Menu();
+            string refused = Host.Command(words[0] == "play" ? "click level" + words[1] : "click endlessMode");
+            if (words[0] == "play" && refused == "")
             {
-                int level = int.Parse(words[1], CultureInfo.InvariantCulture);
-                GlobalData.SelectedLevelIndex = level;
-                GlobalData.startGameMode = CSVData.instance != null && CSVData.instance.missionData[level - 1].scene != 1 ? GameMode.Mission2 : GameMode.Mission1;
+                Host.Command("click playBt");
             }
-            Loading.nextLevel = 1;
-            Application.LoadLevel(2);
             Engine.Run(0.1f);
-            return "";
+            return refused;
         }
         return ModesCommand(words);
     }

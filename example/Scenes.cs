@@ -35,6 +35,33 @@ public static partial class Scenes
         Make("Loading").AddComponent<Loading>();
     }
 
+    /// <summary>
+    /// The UI root's layer, drawn by its UI camera; the 3D previews' layer, drawn by their camera.
+    /// </summary>
+    public const int UILayer = 5, PreviewLayer = 9;
+
+    /// <summary>
+    /// The UI root's camera: NGUI's UICamera on a camera that draws the UI layer only.
+    /// </summary>
+    static void MakeUICamera(GameObject root)
+    {
+        GameObject go = Make("UI Camera", root);
+        go.AddComponent<Camera>().cullingMask = 1 << UILayer;
+        go.AddComponent<UICamera>();
+    }
+
+    /// <summary>
+    /// Puts an object and its children on a layer, as the editor's layer field does.
+    /// </summary>
+    static void Layer(GameObject go, int layer)
+    {
+        go.layer = layer;
+        foreach (Transform c in go.transform)
+        {
+            Layer(c.gameObject, layer);
+        }
+    }
+
     public static GameObject Make(string name, Transform parent = null)
     {
         GameObject go = new GameObject(name);

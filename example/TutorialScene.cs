@@ -12,6 +12,7 @@ public static partial class Scenes
         UIButtonMessage bt = Fill(go.GetComponent<Tutorial>()).clickBt.AddComponent<UIButtonMessage>();
         bt.target = go;
         bt.functionName = "OnShoot";
+        Layer(go, UILayer);
         return go;
     }
 

@@ -14,7 +14,9 @@ public static partial class Scenes
     {
         foreach (string p in previews)
         {
-            Engine.RegisterPrefab(p, Prefab(p.Substring(5), typeof(DragRotation)));
+            GameObject preview = Prefab(p.Substring(5), typeof(DragRotation));
+            preview.layer = PreviewLayer;
+            Engine.RegisterPrefab(p, preview);
         }
     }
 
@@ -43,7 +45,9 @@ public static partial class Scenes
     public static void BuildUpgradeWindows(UIManager ui, Transform uiRoot)
     {
         GameObject cam = Make("UI3DLoader");
-        cam.AddComponent<Camera>().enabled = false;
+        Camera objCam = cam.AddComponent<Camera>();
+        objCam.enabled = false;
+        objCam.cullingMask = 1 << PreviewLayer;
         cam.AddComponent<UICamera>().enabled = false;
         UI3DLoader loader = cam.AddComponent<UI3DLoader>();
         loader.playerPrefabPath = new[] { previews[0] };

@@ -7,7 +7,7 @@ public class DroneTests
 {
     static Pet Play(string command, float wait)
     {
-        Host.Command(command);
+        Progress.Play(command);
         Host.Command("wait " + wait);
         return GameController.instance.playerController.pet;
     }

@@ -164,4 +164,11 @@ public class MenuTests
         Assert.Contains("window dialyRewardWin", look);
         AndroidController.loginDay = -1;
     }
+
+    [Fact]
+    public void TheMapStillDragsAfterAClick()
+    {
+        Menu("click level1", "click closeBt", "wait 1", "drag -150", "wait 1");
+        Assert.True(CameraZ() > 20);
+    }
 }

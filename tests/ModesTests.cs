@@ -13,7 +13,7 @@ public class ModesTests
     static PlayerController Play(string command)
     {
         Host.Start();
-        Host.Command(command);
+        Progress.Play(command);
         Host.Command("wait 3.5");
         return GameController.instance.playerController;
     }

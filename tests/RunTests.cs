@@ -11,7 +11,7 @@ public class RunTests
     static GameController Play(string command)
     {
         Host.Start();
-        Host.Command(command);
+        Progress.Play(command);
         Host.Command("wait 3.5");
         return GameController.instance;
     }
@@ -154,7 +154,7 @@ public class RunTests
         Assert.True(Shown("resultWin"));
         Assert.True(gc.inResultWin);
 
-        Host.Command("play 2");
+        Progress.Play("play 2");
         Host.Command("wait 3.5");
         FinishAll(GameController.instance);
         Assert.True(Shown("resultWin"));
@@ -241,7 +241,7 @@ public class RunTests
         Host.Start();
         PlayerData pd = PlayerDataManager.instance.playerData;
         pd.shopStartItems[2] = 1;
-        Host.Command("play 3");
+        Progress.Play("play 3");
         Host.Command("wait 6.3");
         Host.Command("click startPropBt0");
         Assert.Equal(0, pd.shopStartItems[2]);

@@ -38,13 +38,14 @@ public class UICamera : MonoBehaviour
 {
     public static GameObject hoveredObject;
 
-    // Host entry points: what NGUI's UICamera would send when a touch hits the object's collider.
+    // Host entry points: what NGUI's UICamera would send when a touch hits the object's collider,
+    // through an enabled UICamera whose camera draws the object's layer. The finger lifts at the end.
     static bool Reaches(GameObject go)
     {
         if (go == null || !go.activeInHierarchy) return false;
         foreach (UICamera c in FindObjectsOfType<UICamera>())
         {
-            if (c.enabled) return true;
+            if (c.enabled && c.camera != null && (c.camera.cullingMask & (1 << go.layer)) != 0) return true;
         }
         return false;
     }
@@ -55,19 +56,19 @@ public class UICamera : MonoBehaviour
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        hoveredObject = null;
         return true;
     }
     public static bool Press(GameObject go, bool pressed)
     {
         if (!Reaches(go)) return false;
-        hoveredObject = go;
+        hoveredObject = pressed ? go : null;
         go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
         return true;
     }
     public static bool Drag(GameObject go, Vector2 delta)
     {
         if (!Reaches(go)) return false;
-        hoveredObject = go;
         go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
         return true;
     }

@@ -13,6 +13,7 @@ public enum BlendWeights { OneBone = 1, TwoBones = 2, FourBones = 4 }
 public enum KeyCode
 {
     None = 0,
+    Escape = 27,
     A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
     UpArrow = 273, DownArrow, RightArrow, LeftArrow
 }
@@ -22,6 +23,7 @@ public sealed class SerializeField : Attribute { }
 public class Camera : Behaviour
 {
     public float farClipPlane = 1000f;
+    public int cullingMask = -1;
     // The first enabled camera on an active object tagged MainCamera.
     public static Camera main => (Camera)Engine.comps.Find(c => c is Camera k && k.enabledSent && !k.destroyed && k.go.tag == "MainCamera");
 }
