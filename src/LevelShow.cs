@@ -37,11 +37,11 @@ public class LevelShow : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Finds the group and slot of nextLevel with nine per group, e.g. level 12 gives group 1, slot
-	/// 2.
+	/// Finds the group and slot of nextLevel, at most the map's last level, with nine per group,
+	/// e.g. level 12 gives group 1, slot 2.
 	/// </summary>
 	void SetEffect(){
-		int nextLevel=PlayerDataManager.instance.playerData.nextLevel;
+		int nextLevel=Mathf.Min(totalLevels,PlayerDataManager.instance.playerData.nextLevel);
 		int hundred=(nextLevel-1)/9;
 		int ten=nextLevel-hundred*9-1;
 		selectParticles.parent=levelTens[hundred].Ten[ten].transform;
