@@ -120,6 +120,14 @@ public class MainWin : WindowBase
         }
     }
 
+    /// <summary>
+    /// Sent by the sale's CountDownLabel when the sale ends.
+    /// </summary>
+    void FinishCountDown()
+    {
+        CheckSaleAndDaily();
+    }
+
     public override void Hide()
     {
         Camera.main.GetComponent<UICamera>().enabled=false;

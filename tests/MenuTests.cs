@@ -178,4 +178,11 @@ public class MenuTests
         Assert.Contains("select on LevelOne9", Menu("set star 9 1", "menu", "look"));
         Assert.Equal(10, PlayerDataManager.instance.playerData.nextLevel);
     }
+
+    [Fact]
+    public void TheSaleButtonGoesWhenItsCountdownEnds()
+    {
+        Assert.Contains("[sale]", Menu("set enter 47.9997", "menu", "look"));
+        Assert.Equal("no active object sale", Do("sleep 1.5", "click sale"));
+    }
 }
