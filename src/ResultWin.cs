@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The end of a run: score, coins (added to the player's) and stars; while it shows the player
-/// runs on behind it. Restart plays again, home goes back to the menu.
+/// runs on behind it. Restart plays again, home goes back to the menu, where a mission level but
+/// the last opens the next level's missions.
 /// </summary>
 public class ResultWin : WindowBase
 {
@@ -15,7 +16,14 @@ public class ResultWin : WindowBase
     protected override void Register()
     {
         UIEventListener.Get(restartBt).onClick += go => GameController.instance.Restart();
-        UIEventListener.Get(homeBt).onClick += go => Application.LoadLevel(0);
+        UIEventListener.Get(homeBt).onClick += Home;
+    }
+
+    void Home(GameObject go)
+    {
+        GlobalData.ShowLevel = GlobalData.startGameMode != GameMode.EndlessMode
+            && GlobalData.SelectedLevelIndex < CSVData.instance.missionData.Length;
+        Application.LoadLevel(0);
     }
 
     public override void Show()

@@ -185,4 +185,21 @@ public class MenuTests
         Assert.Contains("[sale]", Menu("set enter 47.9997", "menu", "look"));
         Assert.Equal("no active object sale", Do("sleep 1.5", "click sale"));
     }
+
+    [Fact]
+    public void HomeFromAResultOpensTheNextLevelOnceThisOneHasAStar()
+    {
+        foreach (int stars in new[] { 1, 0 })
+        {
+            Host.Start();
+            Progress.Play("play 2");
+            Do("wait 3.5");
+            PlayerState.instance.currentMissionPatch = 3 * stars;
+            PlayerController pc = GameController.instance.playerController;
+            pc.invincible = false;
+            pc.OnMessage(MsgType.HitOb);
+            Do("wait 1", "click giveUpBt", "click homeBt", "wait 0.2");
+            Assert.Contains("[title \"Level 0" + (2 + stars) + "\"]", Host.Look());
+        }
+    }
 }
