@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The pause window: resume goes back to the HUD with time running, restart loads the level again.
+/// The pause window: resume, or the back key, goes back to the HUD with time running, restart loads the level again.
 /// </summary>
 public class PauseWin : WindowBase
 {
@@ -12,6 +12,11 @@ public class PauseWin : WindowBase
     {
         UIEventListener.Get(resumeBt).onClick += Resume;
         UIEventListener.Get(restartBt).onClick += Restart;
+    }
+
+    public override void OnEscape()
+    {
+        Resume(null);
     }
 
     void Resume(GameObject go)

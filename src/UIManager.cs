@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// The scene's windows. ShowWin and ChangeToNextWin replace the current window; ShowPopWin shows a
@@ -33,6 +34,7 @@ public class UIManager : MonoBehaviour
     public BoxesWin boxesWin;
 
     internal WindowBase currentWin;
+    private List<WindowBase> popWins = new List<WindowBase>();
     private float tipEndTime;
 
     void Awake()
@@ -48,6 +50,27 @@ public class UIManager : MonoBehaviour
         if (mainWin != null)
         {
             ShowWin(mainWin);
+        }
+    }
+
+    /// <summary>
+    /// The device's back key goes to the shown window: the last pop-up still showing, else the
+    /// current window.
+    /// </summary>
+    void Update()
+    {
+        if (!Input.GetKeyDown(KeyCode.Escape))
+        {
+            return;
+        }
+        while (popWins.Count > 0 && !popWins[popWins.Count - 1].isShowing)
+        {
+            popWins.RemoveAt(popWins.Count - 1);
+        }
+        WindowBase win = popWins.Count > 0 ? popWins[popWins.Count - 1] : currentWin;
+        if (win != null)
+        {
+            win.OnEscape();
         }
     }
 
@@ -72,6 +95,8 @@ public class UIManager : MonoBehaviour
     public void ShowPopWin(WindowBase win)
     {
         win.parentWin = currentWin;
+        popWins.Remove(win);
+        popWins.Add(win);
         win.Show();
     }
 

@@ -202,4 +202,16 @@ public class MenuTests
             Assert.Contains("[title \"Level 0" + (2 + stars) + "\"]", Host.Look());
         }
     }
+
+    [Fact]
+    public void BackGoesFromTheMainWindowToTheMapAndPausesAndResumesARun()
+    {
+        Menu("back");
+        Assert.True(Shown("playWin") && !Shown("mainWin"));
+        Progress.Play("play 1");
+        Do("wait 4", "back");
+        Assert.True(Shown("pauseWin") && Time.timeScale == 0);
+        Do("back");
+        Assert.True(Shown("gameWin") && Time.timeScale == 1);
+    }
 }
