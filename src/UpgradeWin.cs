@@ -58,7 +58,22 @@ public abstract class UpgradeWin : WindowBase
             return;
         }
         PlayerDataManager.instance.CoinNum -= (int)CSVData.instance.upgradeData[Kind].price[Lv(Kind)];
-        Lv(Kind)++;
+        PlayerData d = PlayerDataManager.instance.playerData;
+        switch (Kind)
+        {
+            case 0:
+                d.characterLv++;
+                break;
+            case 1:
+                d.skateLv++;
+                break;
+            case 2:
+                d.superPowerLv++;
+                break;
+            default:
+                d.uavLv++;
+                break;
+        }
         Refresh();
     }
 
@@ -67,10 +82,10 @@ public abstract class UpgradeWin : WindowBase
         UIManager.instance.ChangeToNextWin(UIManager.instance.mainWin);
     }
 
-    static ref int Lv(int kind)
+    static int Lv(int kind)
     {
         PlayerData d = PlayerDataManager.instance.playerData;
-        return ref kind == 0 ? ref d.characterLv : ref kind == 1 ? ref d.skateLv : ref kind == 2 ? ref d.superPowerLv : ref d.uavLv;
+        return kind == 0 ? d.characterLv : kind == 1 ? d.skateLv : kind == 2 ? d.superPowerLv : d.uavLv;
     }
 
     /// <summary>
