@@ -35,6 +35,15 @@ public class CharacterWin : UpgradeWin
         else
         {
             UI3DLoader.instance.HidePlayer(0);
+            UI3DLoader.instance.ShowUpgrade(false);
         }
+    }
+
+    /// <summary>
+    /// The upgrade effect shows over the preview until the preview hides.
+    /// </summary>
+    protected override void Upgraded()
+    {
+        UI3DLoader.instance.ShowUpgrade(true);
     }
 }

@@ -15,6 +15,10 @@ public abstract class UpgradeWin : WindowBase
 
     protected abstract void Preview(bool show);
 
+    protected virtual void Upgraded()
+    {
+    }
+
     protected override void Register()
     {
         upgradeView = (UpgradeView)view;
@@ -75,6 +79,7 @@ public abstract class UpgradeWin : WindowBase
                 break;
         }
         Refresh();
+        Upgraded();
     }
 
     void Back(GameObject go)

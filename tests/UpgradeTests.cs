@@ -67,13 +67,16 @@ public class UpgradeTests
     }
 
     [Fact]
-    public void PreviewIsLoadedOnceThenHiddenAndReactivated()
+    public void PreviewIsLoadedOnceThenHiddenAndReactivatedAndAnUpgradeShowsItsEffectUntilThen()
     {
-        Run("click character", "click backBt");
+        Run("set coins 500", "click character", "click upgradeBt");
+        Assert.Equal(new[] { "Player0(Clone)", "Upgrade(Clone)" }, Previews());
+        Run("click backBt");
         GameObject player = UI3DLoader.instance.transform.Find("Player0(Clone)").gameObject;
         Assert.False(player.activeSelf || UI3DLoader.instance.camera.enabled);
         Run("click character");
         Assert.True(player.activeSelf && UI3DLoader.instance.camera.enabled);
+        Assert.Equal(new[] { "Player0(Clone)" }, Previews());
         Assert.Equal(2, UI3DLoader.instance.transform.childCount);
     }
 
