@@ -66,7 +66,7 @@ public static partial class Scenes
         ui.settingWin = Plain<PlainWin>(root, "settingWin", "settingClose", "info", ui.infoWin);
         ui.dialyRewardWin = Plain<PlainWin>(root, "dialyRewardWin", "dailyClose", null, null);
         ui.saleWin = Plain<PlainWin>(root, "saleWin", "saleClose", null, null);
-        ui.shopWin = Plain<ShopWin>(root, "shopWin", "shopClose", null, null);
+        ui.shopWin = Shop(root);
         ui.playWin = Plain<PlainWin>(root, "playWin", null, "play", ui.mainWin);
         BuildUpgradeWindows(ui, root.transform);
 
@@ -112,6 +112,24 @@ public static partial class Scenes
             w.openBt = Make(open, w.gameObject);
             w.openWin = openWin;
         }
+        return w;
+    }
+
+    /// <summary>
+    /// The shop with its start items' art and their prices in coins, in shopStartItems' order.
+    /// </summary>
+    static ShopWin Shop(GameObject root)
+    {
+        ShopWin w = Plain<ShopWin>(root, "shopWin", "shopClose", null, null);
+        string[] art = { "daoJu_cheng er", "daoJu_fuHuo", "daoJu_500", "daoJu_1000" };
+        for (int i = 0; i < art.Length; i++)
+        {
+            w.buyBt[i] = Button("buyBt" + i, w.gameObject);
+            w.buyBt[i].AddComponent<UISprite>().spriteName = art[i];
+            w.priceTxt[i] = Make("priceTxt" + i, w.buyBt[i]).AddComponent<UILabel>();
+            w.numTxt[i] = Make("numTxt" + i, w.buyBt[i]).AddComponent<UILabel>();
+        }
+        w.prices = new[] { 400, 600, 300, 500 };
         return w;
     }
 

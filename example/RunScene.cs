@@ -246,7 +246,7 @@ public static partial class Scenes
         ui.resultWin = Fill(Win<ResultWin>(root, "resultWin"));
         ui.openBoxWin = Fill(Win<OpenBoxWin>(root, "openBoxWin"));
         ui.dialogWin = Fill(Win<DialogWin>(root, "dialogWin"));
-        ui.shopWin = Plain<ShopWin>(root, "shopWin", "shopClose", null, null);
+        ui.shopWin = Shop(root);
         Layer(root, UILayer);
     }
 

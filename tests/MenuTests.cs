@@ -55,6 +55,15 @@ public class MenuTests
     }
 
     [Fact]
+    public void ShopSellsStartItemsForTheirCoinsAndNothingWhenShort()
+    {
+        string look = Menu("set coins 1000", "click shop", "click buyBt0", "click buyBt2", "click buyBt1", "look");
+        Assert.Contains("[numTxt0 \"x1\"] [buyBt1 daoJu_fuHuo] [priceTxt1 \"600\"] [numTxt1 \"x0\"] [buyBt2 daoJu_500] [priceTxt2 \"300\"] [numTxt2 \"x1\"]", look);
+        Assert.Contains("[coinLabel \"300\"]", look);
+        Assert.Equal(new[] { 1, 0, 1, 0 }, PlayerDataManager.instance.playerData.shopStartItems);
+    }
+
+    [Fact]
     public void EndlessModeNeedsAStarOnLevelSeven()
     {
         Assert.Contains("tip \"Complete level 7 to unlock ENDLESS MODE!\"", Menu("click endlessMode", "look"));

@@ -252,4 +252,15 @@ public class RunTests
         Assert.True(pc.transform.position.z - z > 15);
         Assert.Null(Host.Find("startPropRoot"));
     }
+
+    [Fact]
+    public void StartPropPanelOffersTheItemsBoughtInTheShop()
+    {
+        Host.Start();
+        foreach (string c in new[] { "set coins 700", "click shop", "click buyBt0", "click buyBt2", "click shopClose", "set star 1 1", "play 2", "wait 6.3" })
+        {
+            Host.Command(c);
+        }
+        Assert.Contains("[startPropBt0] [prop0 daoJu_cheng er] [startPropBt1] [prop1 daoJu_500] [progressBar]", Host.Look());
+    }
 }
