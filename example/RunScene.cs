@@ -298,6 +298,13 @@ public static partial class Scenes
             if (item != null && go.activeInHierarchy && dz > -1 && dz < 30 && go.GetComponent<BoxCollider>() != null && !(item is Coin))
             {
                 sb.AppendFormat(CultureInfo.InvariantCulture, " {0}@{1:+0;-0;0}/{2:0}", go.name.Replace("(Clone)", ""), go.transform.position.x / pc.laneWidth, dz);
+                foreach (Transform model in go.transform)
+                {
+                    if (model.gameObject.activeSelf && model.name.EndsWith("(Clone)"))
+                    {
+                        sb.Append("[" + model.name.Replace("(Clone)", "") + "]");
+                    }
+                }
             }
         }
         return sb.Append('\n').Append(DroneLook()).Append(ModesLook()).ToString();

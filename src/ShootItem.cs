@@ -29,6 +29,7 @@ public class ShootItem : GameItem {
 	/// </summary>
 	public override void OnInvisible () {
 		base.OnInvisible();
+		child.transform.parent=null;
 		GameItemManager.instance.DestoryShootObject((int)itemType,child);
 	}
 	

@@ -146,4 +146,17 @@ public class DroneTests
         Host.Command("tap");
         Assert.Equal(3, pet.numHave);
     }
+
+    [Fact]
+    public void AReusedTargetShowsOneModel()
+    {
+        Host.Start();
+        Host.Command("set star 4 1");
+        Play("play 5", 3.5f);
+        GameController.instance.playerController.invincible = true;
+        // Six targets in the pool: the third shoot section reuses the first ones.
+        Assert.True(Engine.RunUntil(() => GameController.instance.player.position.z > 480, 90));
+        Assert.Contains("ShootTarget@-1/2", Host.Look());
+        Assert.DoesNotContain("][target", Host.Look());
+    }
 }
