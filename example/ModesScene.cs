@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -69,11 +70,19 @@ public static partial class Scenes
                 heights += " " + y + " ";
             }
         }
-        return string.Format(CultureInfo.InvariantCulture, "state {0}{1} mode {2} x {3:0.0} tilt {4:0.00} plane {5} propeller {6:0} buildings {7} superFly {8} items at y{9}\n",
+        string clip = "";
+        foreach (FieldInfo f in typeof(PlayerAnimationData).GetFields())
+        {
+            if (f.GetValue(pc.playerAnimation.skateAnimationData) is AnimationClip c && pc.playerAnimation.mAnimation.IsPlaying(c.name))
+            {
+                clip = c.name;
+            }
+        }
+        return string.Format(CultureInfo.InvariantCulture, "state {0}{1} clip {10} section {11} mode {2} x {3:0.0} tilt {4:0.00} plane {5} propeller {6:0} buildings {7} superFly {8} items at y{9}\n",
             pc.fsm.CurrentStateID, pc.fsm.CurrentStateID == StateID.Building ? " " + BuildingModeMgr.instance.currentState : "",
             GlobalData.currentGameMode, pc.transform.position.x, GameController.instance.GetAccelerometerForce(),
             PlaneController.instance.plane.gameObject.activeInHierarchy ? "shown" : "hidden",
             propeller.localEulerAngles.y,
-            pc.playerState.buildingCnt, pc.playerState.superFlyCnt, heights.Replace("  ", " ").TrimEnd());
+            pc.playerState.buildingCnt, pc.playerState.superFlyCnt, heights.Replace("  ", " ").TrimEnd(), clip, SceneManager.instance.currentMode);
     }
 }

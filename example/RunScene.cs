@@ -149,7 +149,7 @@ public static partial class Scenes
         {
             if (f.FieldType == typeof(AnimationClip))
             {
-                f.SetValue(d, Clip(anim, f.Name, f.Name == "idle1" ? 1 : 0.6f, f.Name == "idle1" || f.Name == "fall"));
+                f.SetValue(d, Clip(anim, f.Name, f.Name == "idle1" ? 1 : 0.6f, f.Name == "idle1" || f.Name == "fall" || f.Name == "sprint"));
             }
         }
         d.jump = new[] { Clip(anim, "jump1", 0.8f), Clip(anim, "jump2", 0.8f) };

@@ -50,6 +50,7 @@ public class PlayerController : MonoBehaviour
         playerAnimation.Init(true);
         fsm = new FSMSystem();
         fsm.AddState(new PlayerRunState(this));
+        fsm.AddState(new PlayerSprintState(this));
         fsm.AddState(new PlayerBuildingState(this));
         fsm.AddState(new PlayerFlyState(this));
         if (GlobalData.startGameMode == GameMode.FLy)
@@ -169,8 +170,7 @@ public class PlayerController : MonoBehaviour
     internal void Sprint(float distance)
     {
         sprintEndZ = mTransform.position.z + distance;
-        invincible = true;
-        CameraController.instance.ShowSpeed(true, 0.5f);
+        fsm.SetCurrentState(StateID.Sprint);
     }
 
     /// <summary>

@@ -1,12 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The running state: forward at gameSpeed (three times that while sprinting), sideways to the
-/// lane, up and down along the jump, and the player's input.
+/// The running state: forward at gameSpeed, sideways to the lane, up and down along the jump, and
+/// the player's input.
 /// </summary>
 public class PlayerRunState : FSMState
 {
-    private PlayerController p;
+    protected PlayerController p;
+    protected float speedFactor = 1;
+    protected AnimationType runClip = AnimationType.MoveForward;
 
     public PlayerRunState(PlayerController pc)
     {
@@ -18,17 +20,7 @@ public class PlayerRunState : FSMState
     {
         float dt = Time.deltaTime;
         Vector3 pos = p.mTransform.position;
-        float speed = p.gameSpeed;
-        if (pos.z < p.sprintEndZ)
-        {
-            speed *= 3;
-        }
-        else if (p.sprintEndZ > 0)
-        {
-            p.sprintEndZ = 0;
-            p.invincible = false;
-            CameraController.instance.ShowSpeed(false, 0.6f);
-        }
+        float speed = p.gameSpeed * speedFactor;
         pos.z += speed * dt;
         pos.x = Mathf.MoveTowards(pos.x, p.lane * p.laneWidth, p.laneWidth / p.moveSideTime * dt);
         if (p.inAir)
@@ -54,7 +46,7 @@ public class PlayerRunState : FSMState
         p.playerState.AddDistance(speed * dt);
         if (!p.inAir && !p.isSquat && p.playerAnimation.HasFinishAnimation())
         {
-            p.playerAnimation.TryPlayAnimation(AnimationType.MoveForward);
+            p.playerAnimation.TryPlayAnimation(runClip);
         }
     }
 

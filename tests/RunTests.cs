@@ -263,4 +263,25 @@ public class RunTests
         }
         Assert.Contains("[startPropBt0] [prop0 daoJu_cheng er] [startPropBt1] [prop1 daoJu_500] [progressBar]", Host.Look());
     }
+
+    [Fact]
+    public void TheSprintIsAStateWithItsClipsThatLaysNoBuildingOrSlopeAndRunsOnAfter()
+    {
+        Host.Start();
+        foreach (string c in new[] { "set coins 300", "click shop", "click buyBt2", "click shopClose", "set star 7 1", "endless", "wait 3.2", "click startPropBt0" })
+        {
+            Host.Command(c);
+        }
+        PlayerController pc = GameController.instance.playerController;
+        Assert.Equal(StateID.Sprint, pc.fsm.CurrentStateID);
+        Assert.True(pc.playerAnimation.IsPlay(AnimationType.SprintBegin));
+        float z = pc.transform.position.z;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            Assert.True(SceneManager.instance.currentMode != 110 && SceneManager.instance.currentMode != 120);
+            return pc.fsm.CurrentStateID == StateID.Rock;
+        }, 25));
+        Assert.InRange(pc.transform.position.z - z, 499, 501);
+        Assert.True(pc.playerAnimation.IsPlay(AnimationType.SprintEnd) && !pc.invincible);
+    }
 }
