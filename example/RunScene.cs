@@ -49,9 +49,13 @@ public static partial class Scenes
         return c;
     }
 
-    static GameObject[] Models(params string[] names)
+    /// <summary>
+    /// Model prefabs: a renderer and the script that spins or lights them; a null name leaves its
+    /// slot empty.
+    /// </summary>
+    static GameObject[] Models(Type script, params string[] names)
     {
-        return Array.ConvertAll(names, n => Prefab(n));
+        return Array.ConvertAll(names, n => n == null ? null : Prefab(n, typeof(Renderer), script));
     }
 
     static void RegisterRunPrefabs()
@@ -109,10 +113,10 @@ public static partial class Scenes
                     Engine.MakePrefab((GameObject)o);
                 }
             }
-            patchPrefabs = Models(GlobalDefine.FivePatchName);
-            boostPrefabs = Models("magnet", "doubleScore", "superPower", "doubleJump");
-            shootPrefabs = Models("target1", "target2", "target3");
-            buildingPrefabs = new[] { Prefab("cityBuilding"), Prefab("city"), null, Prefab("bridge"), null, null };
+            patchPrefabs = Array.ConvertAll(GlobalDefine.FivePatchName, n => Prefab(n));
+            boostPrefabs = Models(typeof(Rotation), "magnet", "doubleScore", "superPower", "doubleJump");
+            shootPrefabs = Models(typeof(RotationX), "target1", "target2", "target3");
+            buildingPrefabs = Models(typeof(SetLightmap), "cityBuilding", "city", null, "bridge", null, null);
             Engine.RegisterPrefab("Model/Box_Silver", new GameObject("Box_Silver"));
             Engine.RegisterPrefab("Model/Box_Gold", new GameObject("Box_Gold"));
             Engine.RegisterPrefab("Model/Box_Black", new GameObject("Box_Black"));
