@@ -43,16 +43,17 @@ public class PlayerController : MonoBehaviour
         mTransform = transform;
         playerAnimation = GetComponent<PlayerAnimation>();
         playerState = GetComponent<PlayerState>();
-    }
-
-    public void Init()
-    {
-        playerAnimation.Init(true);
+        // SceneManager asks for the state from its first sections on, before Init.
         fsm = new FSMSystem();
         fsm.AddState(new PlayerRunState(this));
         fsm.AddState(new PlayerSprintState(this));
         fsm.AddState(new PlayerBuildingState(this));
         fsm.AddState(new PlayerFlyState(this));
+    }
+
+    public void Init()
+    {
+        playerAnimation.Init(true);
         if (GlobalData.startGameMode == GameMode.FLy)
         {
             fsm.SetCurrentState(StateID.Fly);
