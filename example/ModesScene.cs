@@ -10,11 +10,31 @@ public static partial class Scenes
 {
     static Transform propeller;
 
-    static Transform Point(string name, GameObject parent, float y, float z)
+    static Transform Point(string name, GameObject parent, float y, float z, float x = 0)
     {
         Transform t = Make(name, parent).transform;
-        t.localPosition = new Vector3(0, y, z);
+        t.localPosition = new Vector3(x, y, z);
         return t;
+    }
+
+    /// <summary>
+    /// A slope building: its rows stand on both sides of the road (x -9 and 9), so its parts sit 9
+    /// to its right, on the road for the left one only. The ramp up (City) puts the player on the
+    /// slope; on the way down (CityOnSlope) a hole in the left lane comes first, its revive point
+    /// in the middle lane past it, then the ramp down.
+    /// </summary>
+    static void Slope(GameObject b, bool up)
+    {
+        GameObject ramp = Point("ramp", b, 0, up ? 2 : 12, 9).gameObject;
+        Box(ramp, new Vector3(0, 3, 0), new Vector3(6, 6, 1)).gameObject.AddComponent<SlopeTrigger>().enterSlope = up;
+        if (!up)
+        {
+            GameObject hole = Point("hole", b, 0, 4, 7).gameObject;
+            SlopeFailed f = Box(hole, Vector3.zero, new Vector3(1.8f, 1, 2)).gameObject.AddComponent<SlopeFailed>();
+            f.shouldSetRevivePos = true;
+            f.revivePos = Point("revivePos", b, 0, 10, 9);
+        }
+        Engine.MakePrefab(b);
     }
 
     static void BuildModes()

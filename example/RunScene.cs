@@ -116,7 +116,9 @@ public static partial class Scenes
             patchPrefabs = Array.ConvertAll(GlobalDefine.FivePatchName, n => Prefab(n));
             boostPrefabs = Models(typeof(Rotation), "magnet", "doubleScore", "superPower", "doubleJump");
             shootPrefabs = Models(typeof(RotationX), "target1", "target2", "target3");
-            buildingPrefabs = Models(typeof(SetLightmap), "cityBuilding", "city", null, "bridge", null, null);
+            buildingPrefabs = Models(typeof(SetLightmap), "cityBuilding", "city", "cityOnSlope", "bridge", null, null);
+            Slope(buildingPrefabs[(int)BuildingType.City], true);
+            Slope(buildingPrefabs[(int)BuildingType.CityOnSlope], false);
             Engine.RegisterPrefab("Model/Box_Silver", new GameObject("Box_Silver"));
             Engine.RegisterPrefab("Model/Box_Gold", new GameObject("Box_Gold"));
             Engine.RegisterPrefab("Model/Box_Black", new GameObject("Box_Black"));
@@ -299,7 +301,8 @@ public static partial class Scenes
         {
             GameItem item = go.GetComponent<GameItem>();
             float dz = go.transform.position.z - p.z;
-            if (item != null && go.activeInHierarchy && dz > -1 && dz < 30 && go.GetComponent<BoxCollider>() != null && !(item is Coin))
+            bool part = item != null ? !(item is Coin) : go.GetComponent<SlopeFailed>() != null && Mathf.Abs(go.transform.position.x) < 3;
+            if (part && go.activeInHierarchy && dz > -1 && dz < 30 && go.GetComponent<BoxCollider>() != null)
             {
                 sb.AppendFormat(CultureInfo.InvariantCulture, " {0}@{1:+0;-0;0}/{2:0}", go.name.Replace("(Clone)", ""), go.transform.position.x / pc.laneWidth, dz);
                 foreach (Transform model in go.transform)

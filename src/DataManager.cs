@@ -80,7 +80,8 @@ public class DataManager : MonoBehaviour
     /// The mode ids SceneManager lays out: levels up to 5 go through them in order (begin, or the
     /// shoot section on level 5, then the running patterns, with the tall building second when a
     /// mission asks for buildings); later levels and endless mode pick at random among the
-    /// running patterns, the bridge and the tall building, fly levels among the fly patterns.
+    /// running patterns, the bridge, the slope and the tall building, fly levels among the fly
+    /// patterns.
     /// </summary>
     public int[] GetAvailableMode()
     {
@@ -93,7 +94,7 @@ public class DataManager : MonoBehaviour
                 : d.mission1 == b || d.mission2 == b || d.mission3 == b ? new int[] { 1001, 1, 120, 2 } : new int[] { 1001, 1, 2, 3 };
         }
         ItemPattern[] patterns = fly ? flyModes : runningModes;
-        int[] modes = new int[patterns.Length + (fly ? 0 : 2)];
+        int[] modes = new int[patterns.Length + (fly ? 0 : 3)];
         for (int i = 0; i < patterns.Length; i++)
         {
             modes[i] = fly ? 200 + i : i + 1;
@@ -101,7 +102,8 @@ public class DataManager : MonoBehaviour
         if (!fly)
         {
             modes[patterns.Length] = 100;
-            modes[patterns.Length + 1] = 120;
+            modes[patterns.Length + 1] = 110;
+            modes[patterns.Length + 2] = 120;
         }
         return modes;
     }

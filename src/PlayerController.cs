@@ -17,6 +17,15 @@ public class PlayerController : MonoBehaviour
     public float squatTime = 0.6f;
     public float invincibleTime = 2;
     public float tiltSpeed = 8;
+    /// <summary>
+    /// Height gained or lost on a slope's ramp for each unit run forward.
+    /// </summary>
+    public float slopeClimb = 0.5f;
+
+    /// <summary>
+    /// The ground's height on the slope, where SceneManager lays the sections after its ramp up.
+    /// </summary>
+    internal const float SlopeHeight = 13.28f;
 
     internal FSMSystem fsm;
     internal PlayerAnimation playerAnimation;

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The running state: forward at gameSpeed, sideways to the lane, up and down along the jump, and
-/// the player's input.
+/// The running state: forward at gameSpeed, sideways to the lane, up and down along the jump and
+/// the slope's ramps, and the player's input.
 /// </summary>
 public class PlayerRunState : FSMState
 {
@@ -36,6 +36,7 @@ public class PlayerRunState : FSMState
         }
         else
         {
+            pos.y = Mathf.MoveTowards(pos.y, p.isOnSlope ? PlayerController.SlopeHeight : 0, p.slopeClimb * speed * dt);
             p.lastYPos = pos.y;
         }
         if (p.isSquat && Time.time > p.squatEndTime && !p.inAir)

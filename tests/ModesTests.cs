@@ -133,8 +133,35 @@ public class ModesTests
         Play("play 3");
         Assert.Equal(new[] { 1001, 1, 2, 3 }, DataManager.instance.GetAvailableMode());
         Play("endless");
-        Assert.Equal(new[] { 1, 2, 3, 4, 100, 120 }, DataManager.instance.GetAvailableMode());
+        Assert.Equal(new[] { 1, 2, 3, 4, 100, 110, 120 }, DataManager.instance.GetAvailableMode());
         Play("play 9");
         Assert.Equal(new[] { 200, 201 }, DataManager.instance.GetAvailableMode());
+    }
+
+    [Fact]
+    public void EndlessRunsUpTheSlopeOntoItsItemsAndDownAndItsHoleRevivesAtItsRevivePoint()
+    {
+        Host.Start();
+        Host.Command("set star 7 1");
+        Host.Command("endless");
+        Host.Command("wait 3.5");
+        PlayerController pc = GameController.instance.playerController;
+        pc.invincible = true;
+        Assert.True(Engine.RunUntil(() => pc.transform.position.y == PlayerController.SlopeHeight, 60));
+        Assert.Contains(13.78f, HeightsAhead(pc));
+        Func<SlopeFailed> hole = () => Engine.Objects.Select(go => go.GetComponent<SlopeFailed>()).FirstOrDefault(f => f != null
+            && f.gameObject.activeInHierarchy && f.transform.position.x < 0 && f.transform.position.z > pc.transform.position.z);
+        Assert.True(Engine.RunUntil(() => hole() != null && hole().transform.position.z < pc.transform.position.z + 8, 60));
+        Vector3 revive = hole().revivePos.position;
+        pc.invincible = false;
+        Host.Command("swipe left");
+        Assert.True(Engine.RunUntil(() => Host.Look().Contains("window saveMeWin"), 3));
+        Host.Command("click reviveBt");
+        Assert.Equal(revive.x, pc.transform.position.x);
+        Assert.Equal(PlayerController.SlopeHeight, pc.transform.position.y);
+        Assert.InRange(pc.transform.position.z - revive.z, 0, 1);
+        Assert.True(Engine.RunUntil(() => pc.transform.position.y == 0, 10));
+        Assert.False(pc.isOnSlope);
+        Assert.Contains(HeightsAhead(pc), y => y < 1);
     }
 }

@@ -276,9 +276,11 @@ public class RunTests
         Assert.Equal(StateID.Sprint, pc.fsm.CurrentStateID);
         Assert.True(pc.playerAnimation.IsPlay(AnimationType.SprintBegin));
         float z = pc.transform.position.z;
+        int laid = SceneManager.instance.currentMode;
         Assert.True(Engine.RunUntil(() =>
         {
-            Assert.True(SceneManager.instance.currentMode != 110 && SceneManager.instance.currentMode != 120);
+            Assert.True(SceneManager.instance.currentMode == laid || SceneManager.instance.currentMode < 110);
+            laid = SceneManager.instance.currentMode;
             return pc.fsm.CurrentStateID == StateID.Rock;
         }, 25));
         Assert.InRange(pc.transform.position.z - z, 499, 501);
