@@ -164,4 +164,24 @@ public class ModesTests
         Assert.False(pc.isOnSlope);
         Assert.Contains(HeightsAhead(pc), y => y < 1);
     }
+
+    [Fact]
+    public void TheFlyLevelIsWonInItsFirstThousandUnitsSteeringToItsBadges()
+    {
+        Host.Start();
+        Host.Command("set star 8 1");
+        Host.Command("play 9");
+        Host.Command("wait 3.5");
+        Transform player = GameController.instance.player;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            PatchItem patch = Engine.Objects.Select(go => go.GetComponent<PatchItem>()).FirstOrDefault(p => p != null
+                && p.gameObject.activeInHierarchy && p.transform.position.z > player.position.z && p.transform.position.z < player.position.z + 14);
+            float dx = (patch ? patch.transform.position.x : 0) - player.position.x;
+            Host.Command("tilt " + (dx > 0.5f ? "0.3" : dx < -0.5f ? "-0.3" : "0"));
+            return GameController.instance.hasFinishedMission;
+        }, 120));
+        Assert.Equal(5, player.GetComponent<PlayerState>().currentMissionPatch);
+        Assert.InRange(player.position.z, 700, 1000);
+    }
 }
