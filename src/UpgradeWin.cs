@@ -62,22 +62,7 @@ public abstract class UpgradeWin : WindowBase
             return;
         }
         PlayerDataManager.instance.CoinNum -= (int)CSVData.instance.upgradeData[Kind].price[Lv(Kind)];
-        PlayerData d = PlayerDataManager.instance.playerData;
-        switch (Kind)
-        {
-            case 0:
-                d.characterLv++;
-                break;
-            case 1:
-                d.skateLv++;
-                break;
-            case 2:
-                d.superPowerLv++;
-                break;
-            default:
-                d.uavLv++;
-                break;
-        }
+        Lv(Kind, 1);
         Refresh();
         Upgraded();
     }
@@ -87,10 +72,23 @@ public abstract class UpgradeWin : WindowBase
         UIManager.instance.ChangeToNextWin(UIManager.instance.mainWin);
     }
 
-    static int Lv(int kind)
+    /// <summary>
+    /// The item's level in the player's data, raised by add first.
+    /// </summary>
+    static int Lv(int kind, int add = 0)
     {
         PlayerData d = PlayerDataManager.instance.playerData;
-        return kind == 0 ? d.characterLv : kind == 1 ? d.skateLv : kind == 2 ? d.superPowerLv : d.uavLv;
+        switch (kind)
+        {
+            case 0:
+                return d.characterLv += add;
+            case 1:
+                return d.skateLv += add;
+            case 2:
+                return d.superPowerLv += add;
+            default:
+                return d.uavLv += add;
+        }
     }
 
     /// <summary>
