@@ -40,9 +40,15 @@ public class WindowBase : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The back key closes a pop-up; any other window keeps it unless it handles the key itself.
+    /// </summary>
     public virtual void OnEscape()
     {
-        Hide();
+        if (parentWin != null)
+        {
+            Hide();
+        }
     }
 
     /// <summary>

@@ -215,8 +215,8 @@ public class MenuTests
     [Fact]
     public void BackGoesFromTheMainWindowToTheMapAndPausesAndResumesARun()
     {
-        Menu("back");
-        Assert.True(Shown("playWin") && !Shown("mainWin"));
+        Menu("click level1", "back", "back", "back");
+        Assert.True(Shown("playWin") && !Shown("mainWin") && !Shown("missionWin"));
         Progress.Play("play 1");
         Do("wait 4", "back");
         Assert.True(Shown("pauseWin") && Time.timeScale == 0);
