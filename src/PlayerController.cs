@@ -85,7 +85,8 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// A hit kills unless invincible; a OneLife start item is spent instead, clearing the items
-    /// ahead as a revive does.
+    /// ahead as a revive does. That revive runs after the hit's message, so a slope's hole sets
+    /// its revive point first.
     /// </summary>
     public void DefaultMsgProcess(MsgType msg)
     {
@@ -97,7 +98,8 @@ public class PlayerController : MonoBehaviour
         {
             playerState.UseLife();
             GameItemManager.instance.Revive();
-            Revive();
+            invincible = true;
+            Invoke("Revive", 0);
             return;
         }
         playerAnimation.PlayAnimation(AnimationType.FaiForward);

@@ -154,10 +154,9 @@ public class ModesTests
         Assert.True(Engine.RunUntil(() => hole() != null && hole().transform.position.z < pc.transform.position.z + 8, 60));
         Vector3 revive = hole().revivePos.position;
         pc.invincible = false;
+        pc.playerState.GetItem(BoostType.OneLife, null);
         Host.Command("swipe left");
-        Assert.True(Engine.RunUntil(() => Host.Look().Contains("window saveMeWin"), 3));
-        Host.Command("click reviveBt");
-        Assert.Equal(revive.x, pc.transform.position.x);
+        Assert.True(Engine.RunUntil(() => pc.transform.position.x == revive.x && !pc.shouldDieChangePos, 3));
         Assert.Equal(PlayerController.SlopeHeight, pc.transform.position.y);
         Assert.InRange(pc.transform.position.z - revive.z, 0, 1);
         Assert.True(Engine.RunUntil(() => pc.transform.position.y == 0, 10));
