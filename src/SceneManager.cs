@@ -321,6 +321,8 @@ public class SceneManager : MonoBehaviour
                     } while (!IsOk(idx));
                     // lastModeIdx stores the mode ID, not the index, despite its name.
                     lastModeIdx = availableModes[idx];
+                    if (lastModeIdx == 120)
+                        lastBuildingTime = Time.time;
                 }
 
                 AddToQueue(availableModes[idx]);

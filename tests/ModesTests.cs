@@ -183,4 +183,24 @@ public class ModesTests
         Assert.Equal(5, player.GetComponent<PlayerState>().currentMissionPatch);
         Assert.InRange(player.position.z, 700, 1000);
     }
+
+    [Fact]
+    public void EndlessLaysTheBuildingSectionAtMostOnceIn120s()
+    {
+        PlayerController pc = Play("endless");
+        float last = -120;
+        int laid = 0;
+        Engine.RunUntil(() =>
+        {
+            pc.invincible = true;
+            if (SceneManager.instance.currentMode == 120 && laid != 120)
+            {
+                Assert.True(Time.time >= last + 120);
+                last = Time.time;
+            }
+            laid = SceneManager.instance.currentMode;
+            return false;
+        }, 360);
+        Assert.True(last > 0);
+    }
 }
