@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static partial class Scenes
 {
-    static readonly string[] previews = { "UI3D/Player0", "UI3D/Skate0", "UI3D/UAV", "UI3D/SuperPower", "UI3D/Upgrade" };
+    static readonly string[] previews = { "UI3D/Player0", "UI3D/Skate0", "UI3D/UAV", "UI3D/SuperPower", "UI3D/Upgrade", "UI3D/UIUpdate" };
 
     static void RegisterUpgradePrefabs()
     {
@@ -55,6 +55,7 @@ public static partial class Scenes
         loader.uavPrefabPath = previews[2];
         loader.superPowerPath = previews[3];
         loader.characterUpgrade = previews[4];
+        loader.uiUpdatePath = previews[5];
 
         GameObject sound = Make("AudioManager");
         sound.AddComponent<AudioSource>();

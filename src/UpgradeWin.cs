@@ -15,8 +15,12 @@ public abstract class UpgradeWin : WindowBase
 
     protected abstract void Preview(bool show);
 
+    /// <summary>
+    /// The upgrade effect shows beside the preview until the window hides.
+    /// </summary>
     protected virtual void Upgraded()
     {
+        UI3DLoader.instance.LoadUIUpdate();
     }
 
     protected override void Register()
@@ -37,6 +41,7 @@ public abstract class UpgradeWin : WindowBase
     public override void Hide()
     {
         Preview(false);
+        UI3DLoader.instance.HideUIUpdate();
         upgradeView.bottomBar.gameObject.SetActiveRecursively(false);
         base.Hide();
     }

@@ -78,6 +78,10 @@ public class UpgradeTests
         Assert.True(player.activeSelf && UI3DLoader.instance.camera.enabled);
         Assert.Equal(new[] { "Player0(Clone)" }, Previews());
         Assert.Equal(2, UI3DLoader.instance.transform.childCount);
+        Run("set coins 300", "click skateItem", "click upgradeBt");
+        Assert.Equal(new[] { "Skate0(Clone)", "UIUpdate(Clone)" }, Previews());
+        Run("click backBt");
+        Assert.Empty(Previews());
     }
 
     [Fact]
