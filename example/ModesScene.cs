@@ -76,10 +76,6 @@ public static partial class Scenes
     static string ModesLook()
     {
         PlayerController pc = GameController.instance.playerController;
-        if (pc.fsm == null)
-        {
-            return "";
-        }
         string heights = "";
         foreach (GameObject go in Engine.Objects)
         {

@@ -77,10 +77,7 @@ public class PlayerController : MonoBehaviour
 
     public void OnMessage(MsgType msg)
     {
-        if (fsm != null)
-        {
-            fsm.CurrentState.OnMessage(msg);
-        }
+        fsm.CurrentState.OnMessage(msg);
     }
 
     /// <summary>

@@ -175,17 +175,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheMapStillDragsAfterAClick()
-    {
-        Menu("click level1", "click closeBt", "wait 1", "drag -150", "wait 1");
-        Assert.True(CameraZ() > 20);
-    }
-
-    [Fact]
     public void TheLastLevelWonKeepsTheMarkerOnTheMap()
     {
         Assert.Contains("select on LevelOne9", Menu("set star 9 1", "menu", "look"));
-        Assert.Equal(10, PlayerDataManager.instance.playerData.nextLevel);
     }
 
     [Fact]

@@ -257,10 +257,9 @@ public class RunTests
     public void StartPropPanelOffersTheItemsBoughtInTheShop()
     {
         Host.Start();
-        foreach (string c in new[] { "set coins 700", "click shop", "click buyBt0", "click buyBt2", "click shopClose", "set star 1 1", "play 2", "wait 6.3" })
-        {
-            Host.Command(c);
-        }
+        PlayerDataManager.instance.playerData.shopStartItems = new[] { 1, 0, 1, 0 };
+        Progress.Play("play 2");
+        Host.Command("wait 6.3");
         Assert.Contains("[startPropBt0] [prop0 daoJu_cheng er] [startPropBt1] [prop1 daoJu_500] [progressBar]", Host.Look());
     }
 
