@@ -141,11 +141,7 @@ public class ModesTests
     [Fact]
     public void EndlessRunsUpTheSlopeOntoItsItemsAndDownAndItsHoleRevivesAtItsRevivePoint()
     {
-        Host.Start();
-        Host.Command("set star 7 1");
-        Host.Command("endless");
-        Host.Command("wait 3.5");
-        PlayerController pc = GameController.instance.playerController;
+        PlayerController pc = Play("endless");
         pc.invincible = true;
         Assert.True(Engine.RunUntil(() => pc.transform.position.y == PlayerController.SlopeHeight, 60));
         Assert.Contains(13.78f, HeightsAhead(pc));
@@ -167,11 +163,7 @@ public class ModesTests
     [Fact]
     public void TheFlyLevelIsWonInItsFirstThousandUnitsSteeringToItsBadges()
     {
-        Host.Start();
-        Host.Command("set star 8 1");
-        Host.Command("play 9");
-        Host.Command("wait 3.5");
-        Transform player = GameController.instance.player;
+        Transform player = Play("play 9").transform;
         Assert.True(Engine.RunUntil(() =>
         {
             PatchItem patch = Engine.Objects.Select(go => go.GetComponent<PatchItem>()).FirstOrDefault(p => p != null
