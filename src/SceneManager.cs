@@ -313,8 +313,8 @@ public class SceneManager : MonoBehaviour
                 int idx = 0;
                 if (availableModes.Length > 1)
                 {
-                    // Loops until IsOk accepts. If no index ever passes (for example, only slope
-                    // or building modes remain while sprinting), this never ends.
+                    // Loops until IsOk accepts. With three or more modes, if only slope and
+                    // building modes remain while sprinting, this never ends.
                     do
                     {
                         idx = Random.Range(0, availableModes.Length);
@@ -334,7 +334,8 @@ public class SceneManager : MonoBehaviour
 
     /// <summary>
     /// Rejects repeating the previous mode. Building and slope modes are rejected right after the
-    /// start mode and during a sprint; building modes also need 120 s since lastBuildingTime.
+    /// start mode and, unless they are one of only two modes, during a sprint; building modes then
+    /// also need 120 s since lastBuildingTime.
     /// </summary>
     private bool IsOk(int idx)
     {
@@ -368,7 +369,8 @@ public class SceneManager : MonoBehaviour
             if (lastModeIdx == -1)
                 return false;
 
-            if (pc.fsm.CurrentStateID == StateID.Sprint)
+            //with only two modes the slope is the one left to pick while sprinting
+            if (availableModes.Length != 2 && pc.fsm.CurrentStateID == StateID.Sprint)
                 return false;
         }
 
