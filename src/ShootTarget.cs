@@ -38,9 +38,7 @@ public class ShootTarget : MonoBehaviour {
 
     void OnDisable() {
         if (isShowFace) {
-            // The face Transform is converted to bool here, so the flag stays set while face
-            // exists.
-            isShowFace = face;
+            isShowFace = false;
             activeTarget = null;
             SceneObjectsManager.instance.RemoveTarget();
         }

@@ -45,6 +45,11 @@ public class DroneTests
         Host.Command("swipe left");
         Host.Command("wait 1.5");
         Assert.Contains("marker z 102.0", Host.Look());
+        // As a pool does: the aimed target goes and comes back; leaving its lane still drops the marker.
+        GameObject aimed = Targets().First(t => t.transform.position.z > 100).gameObject;
+        aimed.SetActiveRecursively(false);
+        aimed.SetActiveRecursively(true);
+        Host.Command("wait 0.1");
         Host.Command("swipe right");
         Assert.DoesNotContain("marker", Host.Look());
         Assert.DoesNotContain("clickObj", Host.Look());
