@@ -173,7 +173,7 @@ public class MainWin : WindowBase
     }
     public void Character(GameObject go)
     {
-        FlurryManager.Function("Missions");
+        FlurryManager.Function("Character");
         UIManager.instance.ChangeToNextWin(UIManager.instance.characterWin);
     }
     public void Staging(GameObject go)
