@@ -14,13 +14,11 @@ public class CDEffect : CDBase {
 		text.enabled=false;
 	}
 	
-	/// <summary>
-	/// Each Init subscribes OnEnd again, so it stacks up after repeated Inits.
-	/// </summary>
 	public override void Init(float cdLength, bool add=false){
 		base.Init(cdLength, add);
 		cdSprite.enabled=true;
 		text.enabled=true;
+		onCDEnd-=OnEnd;
 		onCDEnd+=OnEnd;
 	}
 
