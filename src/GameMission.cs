@@ -61,8 +61,9 @@ public class GameMission
                 return (float)(playerState.jumpCnt - preMissionNum) / (float)(numInt - preMissionNum);
             case GameMissionID.JumpOver:
                 return (float)(playerState.jumpOverCnt - preMissionNum) / (float)(numInt - preMissionNum);
-            // Missions with no counter (distance, tricks, one-off uses) always report zero
-            // progress.
+            case GameMissionID.DoTrick:
+                return (float)(playerState.trickCnt - preMissionNum) / (float)(numInt - preMissionNum);
+            // Missions with no counter (distance, one-off uses) always report zero progress.
             default:
                 return 0;
         }
