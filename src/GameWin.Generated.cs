@@ -78,13 +78,11 @@ public class GameWin : WindowBase
         {
             return;
         }
-        // Stopped by name, but it is started from an IEnumerator instance, so this stop may not
-        // cancel an earlier three-second hide.
         StopCoroutine("StartShowClick");
         gameView.clickObj.active=visible;
         if(visible)
         {
-            StartCoroutine(StartShowClick());
+            StartCoroutine("StartShowClick");
         }
     }
 
