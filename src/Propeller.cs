@@ -18,6 +18,6 @@ public class Propeller : MonoBehaviour {
     void Update() {
         // Spins rotationSpeed degrees per second about local up, one turn per second at the
         // default 360.
-        mTransform.RotateAroundLocal(Vector3.up, Time.deltaTime * rotationSpeed);
+        mTransform.RotateAroundLocal(Vector3.up, Time.deltaTime * rotationSpeed * Mathf.Deg2Rad);
     }
 }

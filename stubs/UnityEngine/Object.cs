@@ -240,7 +240,7 @@ public class Transform : Component, IEnumerable
     public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Apply(Quaternion.Euler(eulers), relativeTo);
     public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Apply(Quaternion.AngleAxis(angle, axis), relativeTo);
-    public void RotateAroundLocal(Vector3 axis, float angle) => Apply(Quaternion.AngleAxis(angle, axis), Space.Self);
+    public void RotateAroundLocal(Vector3 axis, float angle) => Apply(Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis), Space.Self);
     void Apply(Quaternion q, Space s)
     {
         if (s == Space.Self) lr = lr * q;
