@@ -376,8 +376,9 @@ public class Tutorial : MonoBehaviour
 				yield return null;
 			}
 			
-			// The third target does not pause the game; it counts only if a shot landed between
-			// 359 and 374.
+			// The third target does not pause the game; it counts only if a shot has been fired
+			// since the second by z 374, which can only be at this target, within the drone's 30
+			// units from z 355.
 			if(hasShoot)
 				hasShootTarget3 = true;
 			NGUITools.SetActive(click, false);
