@@ -36,6 +36,13 @@ public class ShootTarget : MonoBehaviour {
         eulerAngle = Vector3.zero;
     }
 
+    void OnEnable() {
+        // A pooled target is placed after it is enabled, so a reused one has Start read its
+        // place again then.
+        if (target)
+            Invoke("Start", 0);
+    }
+
     void OnDisable() {
         if (isShowFace) {
             isShowFace = false;

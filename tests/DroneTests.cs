@@ -153,7 +153,7 @@ public class DroneTests
     }
 
     [Fact]
-    public void AReusedTargetShowsOneModel()
+    public void AReusedTargetShowsOneModelAndRaisesTheMarker()
     {
         Host.Start();
         Host.Command("set star 4 1");
@@ -163,5 +163,8 @@ public class DroneTests
         Assert.True(Engine.RunUntil(() => GameController.instance.player.position.z > 480, 90));
         Assert.Contains("ShootTarget@-1/2", Host.Look());
         Assert.DoesNotContain("][target", Host.Look());
+        // In the fourth section the models are reused as well: the target itself raises the marker.
+        Assert.True(Engine.RunUntil(() => GameController.instance.player.position.z > 650, 30));
+        Assert.Contains("marker z 672.0", Host.Look());
     }
 }
